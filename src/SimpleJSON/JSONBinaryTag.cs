@@ -1,0 +1,15 @@
+namespace SimpleJSON {
+
+	/// <summary>
+	/// Tags are written into binary data, so changing a value breaks reading saved data.
+	/// </summary>
+	public enum JSONBinaryTag {
+		Array = 1,
+		Class = 2,
+		Value = 3,
+		IntValue = 4,
+		DoubleValue = 5,
+		BoolValue = 6,
+		FloatValue = 7
+	}
+}

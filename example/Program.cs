@@ -1,0 +1,124 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The game's start: does the engine's part and no more. It builds the scene, runs the engine
+/// stand-in's frames and reads typed lines, printing what the screen shows after each:
+///   a public GUIScript method with no parameters (a button press), e.g. ClickStartEndlessModeNormal
+///   touch [frames]      a touch held for that many frames (10 by default)
+///   contact NAME        the avatar touches the nearest active object of that name
+///   background          the app goes to the background and comes back
+///   wait [frames]       frames pass (1 by default)
+/// </summary>
+public static class Program
+{
+	public static void Main()
+	{
+		GUIScript gui = Scene.Build();
+		EngineLoop.Frame();
+		Show();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				continue;
+			}
+			int frames = 1;
+			if (words.Length > 1)
+			{
+				int.TryParse(words[1], out frames);
+			}
+			MethodInfo button = typeof(GUIScript).GetMethod(words[0], BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
+			if (button != null && button.DeclaringType == typeof(GUIScript))
+			{
+				button.Invoke(gui, null);
+				Run(1);
+			}
+			else if (words[0] == "touch")
+			{
+				Input.SetMouseButton(0, true);
+				Run(words.Length > 1 ? frames : 10);
+				Input.SetMouseButton(0, false);
+			}
+			else if (words[0] == "contact" && words.Length > 1)
+			{
+				Contact(words[1]);
+				Run(1);
+			}
+			else if (words[0] == "background")
+			{
+				EngineLoop.Pause(true);
+				EngineLoop.Pause(false);
+				Run(1);
+			}
+			else if (words[0] == "wait")
+			{
+				Run(frames);
+			}
+			else
+			{
+				Console.WriteLine("unknown: " + line);
+				continue;
+			}
+			Show();
+		}
+		EngineLoop.Quit();
+	}
+
+	/// <summary>
+	/// Frames paced to real time, so the server's answers arrive as they would while playing.
+	/// </summary>
+	static void Run(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			EngineLoop.Frame();
+			Thread.Sleep((int)(EngineLoop.Step * 1000));
+		}
+	}
+
+	/// <summary>
+	/// What the physics engine would report: the avatar meets the nearest active object of that
+	/// name (a copy's "(Clone)" suffix aside).
+	/// </summary>
+	public static bool Contact(string name)
+	{
+		GameObject avatar = GameObject.Find("Avatar");
+		Collider nearest = null;
+		foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>())
+		{
+			GameObject go = c.gameObject;
+			if ((go.name == name || go.name == name + "(Clone)") && go != avatar && (nearest == null || Vector3.Distance(go.transform.position, avatar.transform.position) < Vector3.Distance(nearest.transform.position, avatar.transform.position)))
+			{
+				nearest = c;
+			}
+		}
+		if (nearest == null)
+		{
+			Console.WriteLine("nothing named " + name);
+			return false;
+		}
+		EngineLoop.Contact(avatar.GetComponent<CapsuleCollider>(), nearest);
+		return true;
+	}
+
+	/// <summary>
+	/// The text of every active Text, by object name.
+	/// </summary>
+	public static void Show()
+	{
+		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+		{
+			if (t.enabled)
+			{
+				Console.WriteLine(t.gameObject.name + ": " + t.text);
+			}
+		}
+		Console.WriteLine("--");
+	}
+}

@@ -1,0 +1,14 @@
+#!/usr/bin/env bash
+# The game's start: builds, starts the game server stand-in on 127.0.0.1, then runs the start
+# example with the game's HTTP requests sent through the stand-in as their proxy. Type lines on
+# standard input (see example/Program.cs); end of input quits.
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build example/Example.csproj -nologo -v q >&2
+dotnet build stubs/Server/Server.csproj -nologo -v q >&2
+PORT="${GAME_SERVER_PORT:-5080}"
+dotnet stubs/Server/bin/Debug/net10.0/GameServer.dll --urls "http://127.0.0.1:$PORT" >&2 &
+SERVER=$!
+trap 'kill $SERVER' EXIT
+until (exec 3<>"/dev/tcp/127.0.0.1/$PORT") 2>/dev/null; do sleep 0.2; done
+HTTP_PROXY="http://127.0.0.1:$PORT" dotnet example/bin/Debug/net10.0/Example.dll

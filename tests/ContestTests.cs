@@ -1,0 +1,138 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The daily contest with the game server stand-in: registration, server check, score sync, the
+/// contest ending, XP and the checkpoint (jobs 1, 2, 3, 12, 15, 16, 19).
+/// </summary>
+public class ContestTests : GameTest
+{
+	[Fact]
+	public void ASecondLaunchSkipsRegistration()
+	{
+		Launch();
+		string uid = PlayerPrefs.GetString("User_UID");
+		RunUntil(() => TextOf("MMEndlessNormalTLEFT").StartsWith("Time left: 23H"));
+		Assert.StartsWith("Time left: 23H 5", TextOf("MMEndlessNormalTLEFT"));
+		Assert.Equal("Not ranked", TextOf("MMEndlessNormalWR"));
+		Assert.False(Shows("MMXpBlock"));
+		EngineLoop.Quit();
+		EngineLoop.Reset();
+		Launch();
+		Assert.Equal(uid, PlayerPrefs.GetString("User_UID"));
+	}
+
+	void PlayContestTo(int floor)
+	{
+		Launch();
+		Gui.ClickStartEndlessModeNormal();
+		ClimbTo(floor);
+		// Two answers: the second is for a score sent after the climb.
+		for (int i = 0; i < 2; i++)
+		{
+			PlayerPrefs.SetInt("dlycttrank", 0);
+			RunUntil(() => PlayerPrefs.GetInt("dlycttrank") > 0);
+		}
+	}
+
+	[Fact]
+	public void ScoreUploadsRankThePlayerAndShowTheNeighboursFloors()
+	{
+		OwnServer();
+		PlayContestTo(20);
+		NewDevice();
+		PlayContestTo(4);
+		NewDevice();
+		PlayContestTo(10);
+		Assert.Equal(2, PlayerPrefs.GetInt("dlycttrank"));
+		RunUntil(() => TextOf("IGIRank") == "You are: 2 ND");
+		Assert.Equal("prev. player at floor 20", TextOf("IGIPrev"));
+		Assert.Equal("next player at floor 4", TextOf("IGINext"));
+		// The face tile of the player above sits on that player's row (about 100).
+		bool tileAbove = false;
+		foreach (MeshFilter tile in Object.FindObjectsOfType<MeshFilter>())
+		{
+			tileAbove |= tile.name.StartsWith("AvaTile") && tile.transform.position.y > 0.3f + 99 * 0.6f;
+		}
+		Assert.True(tileAbove);
+
+		// A score whose digits do not add up to its check sum is refused and changes nothing.
+		WWW forged = new WWW("http://scores.example/update/" + PlayerPrefs.GetString("User_UID") + "/A44AAA9A/A01AAA9A/AAAAAA9A/AAAAAA9A/AAAAAA9A");
+		RunUntil(() => forged.isDone);
+		Assert.Contains("error", forged.text);
+		Hold(30);
+		RunUntil(() => PlayerPrefs.GetInt("dlycttrank") == 2);
+	}
+
+	[Fact]
+	public void TimeRunningOutEndsTheContestGameAndTheNextContestClearsItsProgress()
+	{
+		OwnServer(contestSeconds: 3);
+		Launch();
+		Gui.ClickStartEndlessModeNormal();
+		ClimbTo(4);
+		RunUntil(() => Shows("InGameEndMenu"));
+		Assert.Equal("Time's up !", TextOf("MENDTT"));
+		Assert.Equal(0, PlayerPrefs.GetInt("dlyctnsff"));
+		Assert.Equal(4, PlayerPrefs.GetInt("dlycttfloor"));
+		Assert.Equal(1, PlayerPrefs.GetInt("dlycttrank"));
+		RunUntil(() => Root.Game.LevelSeed == 2, 20000);
+		Assert.Equal(0, PlayerPrefs.GetInt("dlycttfloor"));
+		Assert.Equal(0, PlayerPrefs.GetInt("dlycttrank"));
+		Assert.Equal(0, PlayerPrefs.GetInt("dlyctcntxp"));
+		Assert.True(Shows("MainMenu"));
+		Assert.Equal("1 ST / 1 Players", TextOf("LatestResultRes"));
+		Assert.Equal(new[] { 0f, 100f }, Root.Game.GraphRes);
+		Assert.NotNull(GameObject.Find("GLine"));
+	}
+
+	[Fact]
+	public void AContestRunEarnsXpForNewFloorsOnceAndLevelsUp()
+	{
+		Launch();
+		Gui.ClickStartEndlessModeNormal();
+		ClimbTo(12);
+		Gui.ClickQuit();
+		Assert.Equal("XP: +120 !", TextOf("MENDXP"));
+		Assert.Equal("At floor: 12", TextOf("MENDRESA"));
+		Assert.Equal(12, PlayerPrefs.GetInt("dlyctnsff"));
+		Assert.Equal(1, PlayerPrefs.GetInt("PLVL"));
+		Assert.Equal(2, PlayerPrefs.GetInt("BSkillPoints"));
+		Gui.ClickResume();
+		Hold(2);
+		Gui.ClickQuit();
+		Assert.Equal("XP: +0 !", TextOf("MENDXP"));
+		Gui.ClickBackToMenu();
+		Assert.Equal("XP: 20/150", TextOf("MMXP"));
+		Assert.Equal("LVL 1", TextOf("MMLVL"));
+		Assert.True(GameObject.Find("MM_PanelXP").GetComponent<ParticleSystem2D>().Active);
+		Gui.ShowXPMEnu();
+		Assert.Equal(0, PlayerPrefs.GetInt("nfolvlup"));
+	}
+
+	[Fact]
+	public void HittingTheCheckpointBrickBuysTheFloorFor200Coins()
+	{
+		Launch();
+		PlayerPrefs.SetInt("dlycttcoins", 199);
+		Gui.ClickStartEndlessModeNormal();
+		ClimbTo(10, 3.1f);
+		Assert.True(Program.Contact("CheckPointBrick"));
+		Hold(40);
+		Assert.Equal("Not enough coins", TextOf("IGICPYES"));
+		Assert.Equal(0, PlayerPrefs.GetInt("dlycttcp"));
+		Hold(260);
+		Assert.False(GameObject.Find("IGICPYES").GetComponent<Text>().enabled);
+		Assert.Equal("Unlock the Checkpoint", TextOf("IGICheckPoint"));
+
+		Assert.True(Program.Contact("Coin"));
+		Assert.Equal(200, Root.Game.CoinsAmount());
+		Program.Contact("CheckPointBrick");
+		Hold(40);
+		Assert.Equal("Unlocked!", TextOf("IGICPYES"));
+		Assert.Equal(0, Root.Game.CoinsAmount());
+		Assert.Equal(10, PlayerPrefs.GetInt("dlycttcp"));
+		Assert.True(GameObject.Find("CPRoomPartSystem").GetComponent<ParticleSystem2D>().Active);
+	}
+}

@@ -96,7 +96,7 @@ public static class Scene
 		brick.AddComponent<BoxCollider>();
 		brick.AddComponent<CheckPointBlockScript>();
 
-		new GameObject("Light").AddComponent<Light>();
+		new GameObject("Light").AddComponent<Light>().shadows = LightShadows.Soft;
 		GameObject cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();

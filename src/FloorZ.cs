@@ -355,6 +355,7 @@ public class FloorZ : MonoBehaviour
 		}
 
 		BBrick.transform.SetParent(Floor.transform);
+		BBrick.SetActive(true);
 		BBrick.transform.localScale = Vector3.one * 0.2f;
 		BBrick.transform.position = Vector3.zero;
 
@@ -364,8 +365,6 @@ public class FloorZ : MonoBehaviour
 		BBrick.transform.localPosition = new Vector3(0, 0.3f, -0.9f + fpos * 0.2f);
 
 		BBrick.layer = LayerMask.NameToLayer("HardBrick");
-
-		BBrick.SetActive(true);
 
 		L_UFZBonus.Insert(L_UFZBonus.Count, BBrick);
 	}

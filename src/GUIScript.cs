@@ -605,8 +605,8 @@ public class GUIScript : MonoBehaviour
 	{
 		// The tick count is cut down to an int, so the seed can be negative. Relax mode gets a new
 		// layout each time it starts.
-		Singleton<GameRoot>.Instance.Flz.ResetLevel((int)DateTime.Now.Ticks);
 		Singleton<GameRoot>.Instance.Game.StartEndlessRelax();
+		Singleton<GameRoot>.Instance.Flz.ResetLevel((int)DateTime.Now.Ticks);
 	}
 
 	public void ClickStartEndlessModeNormal()

@@ -55,7 +55,7 @@ public class GameData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Keeps the LevelSeed that FloorZ.ResetLevel has just set.
+	/// LevelSeed is left to FloorZ.ResetLevel, which builds the relax tower from its own seed.
 	/// </summary>
 	public void StartEndlessRelax()
 	{

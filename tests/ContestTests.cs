@@ -68,10 +68,11 @@ public class ContestTests : GameTest
 	[Fact]
 	public void TimeRunningOutEndsTheContestGameAndTheNextContestClearsItsProgress()
 	{
-		OwnServer(contestSeconds: 3);
+		OwnServer(contestSeconds: 6);
 		Launch();
 		Gui.ClickStartEndlessModeNormal();
 		ClimbTo(4);
+		RunUntil(() => PlayerPrefs.GetInt("dlycttrank") > 0);
 		RunUntil(() => Shows("InGameEndMenu"));
 		Assert.Equal("Time's up !", TextOf("MENDTT"));
 		Assert.Equal(0, PlayerPrefs.GetInt("dlyctnsff"));

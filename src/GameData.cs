@@ -67,13 +67,14 @@ public class GameData : MonoBehaviour
 
 	public void restart()
 	{
-		if (isEndlessNormal)
+		// Not isEndlessNormal, which the contest's end clears.
+		if (isEndlessRelax)
 		{
-			StartEndlessNormal();
+			StartEndlessRelax();
 		}
 		else
 		{
-			StartEndlessRelax();
+			StartEndlessNormal();
 		}
 	}
 
@@ -145,14 +146,20 @@ public class GameData : MonoBehaviour
 		return DieAt;
 	}
 
+	/// <summary>
+	/// Kept in a contest game only, so an upload answered after the contest's end changes nothing.
+	/// </summary>
 	public void UpdateLatestKnownRank(int rank)
 	{
-		PlayerPrefs.SetInt(GC.DAILYCONTESTS_RANK, rank);
+		if (isEndlessNormal)
+		{
+			PlayerPrefs.SetInt(GC.DAILYCONTESTS_RANK, rank);
+		}
 	}
 
 	/// <summary>
 	/// A contest id other than the saved one starts a new contest: its saved progress goes back
-	/// to 0.
+	/// to 0. A relax game keeps its own seed.
 	/// </summary>
 	public void UpdateLevelSeed(int contestId)
 	{
@@ -170,7 +177,10 @@ public class GameData : MonoBehaviour
 				Coins = 0;
 			}
 		}
-		LevelSeed = contestId;
+		if (!isEndlessRelax)
+		{
+			LevelSeed = contestId;
+		}
 	}
 
 	/// <summary>
@@ -214,7 +224,8 @@ public class GameData : MonoBehaviour
 		Singleton<GameRoot>.Instance.GUI.UpdateFloorTimeCoins(Floor, TimeLeftText(), Coins, CurrentRank());
 
 		// Once per synced countdown: the contest game still running ends, and the server is
-		// checked for the next contest.
+		// checked for the next contest. Its run's height is no longer uploaded (NetAPI uploads
+		// while isEndlessNormal is set), until a game of the next contest starts.
 		if (TimeSynced && !TimesUpSent && TimeLeft() <= 0)
 		{
 			TimesUpSent = true;
@@ -222,6 +233,7 @@ public class GameData : MonoBehaviour
 			{
 				GameEnded(false);
 			}
+			isEndlessNormal = false;
 			Singleton<GameRoot>.Instance.NET.TimesUp();
 		}
 	}

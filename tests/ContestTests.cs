@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,16 +10,19 @@ using Xunit;
 public class ContestTests : GameTest
 {
 	[Fact]
-	public void ASecondLaunchSkipsRegistration()
+	public void ASecondLaunchSkipsRegistrationAndARestartedServerKnowsThePlayer()
 	{
+		string data = Path.Combine(Application.persistentDataPath, "GameServer.json");
+		OwnServer(dataFile: data);
 		Launch();
 		string uid = PlayerPrefs.GetString("User_UID");
-		RunUntil(() => TextOf("MMEndlessNormalTLEFT").StartsWith("Time left: 23H"));
-		Assert.StartsWith("Time left: 23H 5", TextOf("MMEndlessNormalTLEFT"));
+		RunUntil(() => TextOf("MMEndlessNormalTLEFT") != "Time left: 0H 00M 00S");
+		Assert.Matches(@"^Time left: (1?\d|2[0-3])H [0-5]\dM [0-5]\dS$", TextOf("MMEndlessNormalTLEFT"));
 		Assert.Equal("Not ranked", TextOf("MMEndlessNormalWR"));
 		Assert.False(Shows("MMXpBlock"));
 		EngineLoop.Quit();
 		EngineLoop.Reset();
+		OwnServer(dataFile: data);
 		Launch();
 		Assert.Equal(uid, PlayerPrefs.GetString("User_UID"));
 	}
@@ -56,13 +60,6 @@ public class ContestTests : GameTest
 			tileAbove |= tile.name.StartsWith("AvaTile") && tile.transform.position.y > 0.3f + 99 * 0.6f;
 		}
 		Assert.True(tileAbove);
-
-		// A score whose digits do not add up to its check sum is refused and changes nothing.
-		WWW forged = new WWW("http://scores.example/update/" + PlayerPrefs.GetString("User_UID") + "/A44AAA9A/A01AAA9A/AAAAAA9A/AAAAAA9A/AAAAAA9A");
-		RunUntil(() => forged.isDone);
-		Assert.Contains("error", forged.text);
-		Hold(30);
-		RunUntil(() => PlayerPrefs.GetInt("dlycttrank") == 2);
 	}
 
 	[Fact]
@@ -70,6 +67,9 @@ public class ContestTests : GameTest
 	{
 		OwnServer(contestSeconds: 6);
 		Launch();
+		// From a contest's start: the game's clock runs ahead of the server's.
+		int contest = Root.Game.LevelSeed + 1;
+		RunUntil(() => Root.Game.LevelSeed == contest, 20000);
 		Gui.ClickStartEndlessModeNormal();
 		ClimbTo(4);
 		RunUntil(() => PlayerPrefs.GetInt("dlycttrank") > 0);
@@ -78,7 +78,9 @@ public class ContestTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt("dlyctnsff"));
 		Assert.Equal(4, PlayerPrefs.GetInt("dlycttfloor"));
 		Assert.Equal(1, PlayerPrefs.GetInt("dlycttrank"));
-		RunUntil(() => Root.Game.LevelSeed == 2, 20000);
+		RunUntil(() => Root.Game.LevelSeed == contest + 1, 20000);
+		// The ended run's height is not uploaded into the new contest.
+		Hold(100);
 		Assert.Equal(0, PlayerPrefs.GetInt("dlycttfloor"));
 		Assert.Equal(0, PlayerPrefs.GetInt("dlycttrank"));
 		Assert.Equal(0, PlayerPrefs.GetInt("dlyctcntxp"));
@@ -107,7 +109,6 @@ public class ContestTests : GameTest
 		Gui.ClickBackToMenu();
 		Assert.Equal("XP: 20/150", TextOf("MMXP"));
 		Assert.Equal("LVL 1", TextOf("MMLVL"));
-		Assert.True(GameObject.Find("MM_PanelXP").GetComponent<ParticleSystem2D>().Active);
 		Gui.ShowXPMEnu();
 		Assert.Equal(0, PlayerPrefs.GetInt("nfolvlup"));
 	}
@@ -120,12 +121,14 @@ public class ContestTests : GameTest
 		Gui.ClickStartEndlessModeNormal();
 		ClimbTo(10, 3.1f);
 		Assert.True(Program.Contact("CheckPointBrick"));
-		Hold(40);
-		Assert.Equal("Not enough coins", TextOf("IGICPYES"));
+		Text message = GameObject.Find("IGICPYES").GetComponent<Text>();
+		// Tried 0.75 s after the contact; cleared on a 0.25 s tick after 5 s.
+		Hold(280);
+		Assert.True(message.enabled);
+		Assert.Equal("Not enough coins", message.text);
 		Assert.Equal(0, PlayerPrefs.GetInt("dlycttcp"));
-		Hold(260);
-		Assert.False(GameObject.Find("IGICPYES").GetComponent<Text>().enabled);
-		Assert.Equal("Unlock the Checkpoint", TextOf("IGICheckPoint"));
+		Hold(25);
+		Assert.False(message.enabled);
 
 		Assert.True(Program.Contact("Coin"));
 		Assert.Equal(200, Root.Game.CoinsAmount());

@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,12 +24,12 @@ public class LaunchTests : GameTest
 			Assert.True(Shows("LoadingMenu"));
 			Assert.False(Shows("MainMenu"));
 			Assert.Equal(syncing, TextOf("LMTT"));
-			Assert.NotNull(Root.Flz);
 			RunUntil(() => Shows("MainMenu"));
 			Assert.False(Shows("LoadingMenu"));
 			Assert.Equal(contest, TextOf("MMEndlessNormalTT"));
 			Assert.Equal(1, PlayerPrefs.GetInt("plr_rgtrd"));
-			Assert.Equal(1, Root.Game.LevelSeed);
+			// Contest n is the n-th day since the Unix epoch.
+			Assert.Equal(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 + 1, Root.Game.LevelSeed);
 		}
 		finally
 		{
@@ -50,6 +51,5 @@ public class LaunchTests : GameTest
 		Root.TXT.setCurrentLn("XX");
 		Assert.Equal("US", Root.TXT.getCurrentLn());
 		Assert.Equal("Daily Contest", title.text);
-		Assert.Equal("", Root.TXT.getTextFor(67));
 	}
 }

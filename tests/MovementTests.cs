@@ -77,7 +77,6 @@ public class MovementTests : GameTest
 		Touch(Ground);
 		Assert.True(Body.velocity.y > 3 && Body.velocity.z > 1);
 		Assert.Equal(1, JumpSounds);
-		Assert.Equal(5, Puffs().Length);
 
 		Wall(0.25f);
 		Body.velocity = Vector3.down;

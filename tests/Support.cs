@@ -50,11 +50,12 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// A server of this test's own, where contests last that long.
+	/// A server of this test's own, where contests last that long; it replaces the one before.
 	/// </summary>
-	protected void OwnServer(double contestSeconds = 86400, double refreshSeconds = 0.2)
+	protected void OwnServer(double contestSeconds = 86400, double refreshSeconds = 0.2, string dataFile = null)
 	{
-		own = GameServerHost.Start("http://127.0.0.1:0", contestSeconds, refreshSeconds);
+		own?.StopAsync().Wait();
+		own = GameServerHost.Start("http://127.0.0.1:0", contestSeconds, refreshSeconds, dataFile);
 		Proxy.Target = new Uri(GameServerHost.Address(own));
 	}
 

@@ -1,5 +1,4 @@
-// Stand-in for the game's web server (registration, contest check and score upload), state kept in memory.
-using System.Diagnostics;
+// Stand-in for the game's web server (registration, contest check and score upload), state kept in a file.
 using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -14,15 +13,18 @@ namespace GameServer;
 /// </summary>
 public static class GameServerHost
 {
-	/// <summary>Builds and starts the server. With port 0, Address(app) (or app.Urls.First()) gives the bound address.</summary>
-	public static WebApplication Start(string url = "http://127.0.0.1:0", double contestSeconds = 86400, double refreshSeconds = 5)
+	/// <summary>
+	/// Builds and starts the server. With port 0, Address(app) (or app.Urls.First()) gives the bound address.
+	/// Players and scores are read from dataFile and written to it on change; with none they stay in memory.
+	/// </summary>
+	public static WebApplication Start(string url = "http://127.0.0.1:0", double contestSeconds = 86400, double refreshSeconds = 5, string dataFile = null)
 	{
 		WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
 		builder.Logging.SetMinimumLevel(LogLevel.Warning);
 		WebApplication app = builder.Build();
 		app.Urls.Clear();
 		app.Urls.Add(url);
-		Game game = new Game(contestSeconds, refreshSeconds);
+		Game game = new Game(contestSeconds, refreshSeconds, dataFile);
 		app.MapPost("/UFZ/Register.php", async (HttpRequest req) => Reply(game.Register(await Puid(req))));
 		app.MapPost("/UFZ/Check.php", async (HttpRequest req) => Reply(game.Check(await Puid(req))));
 		app.MapGet("/update/{**rest}", (HttpRequest req) => Reply(game.Update(req.Path.Value.Substring("/update/".Length))));
@@ -53,22 +55,43 @@ public static class GameServerHost
 	sealed class Game
 	{
 		readonly object gate = new object();
-		readonly long start = Stopwatch.GetTimestamp();
 		readonly double contestSeconds, refreshSeconds;
-		readonly HashSet<string> players = new HashSet<string>();
-		// contest number -> player id -> best score (rows)
-		readonly Dictionary<int, Dictionary<string, int>> scores = new Dictionary<int, Dictionary<string, int>>();
+		readonly string dataFile;
+		readonly Saved saved = new Saved();
+		readonly HashSet<string> players;
+		readonly Dictionary<int, Dictionary<string, int>> scores;
 
-		public Game(double contestSeconds, double refreshSeconds)
+		public Game(double contestSeconds, double refreshSeconds, string dataFile)
 		{
 			this.contestSeconds = contestSeconds;
 			this.refreshSeconds = refreshSeconds;
+			this.dataFile = dataFile;
+			if (dataFile != null && File.Exists(dataFile))
+				saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(dataFile));
+			players = saved.Players;
+			scores = saved.Scores;
 		}
 
-		// Contest 1 starts with the server; each lasts contestSeconds.
+		// What the data file holds.
+		sealed class Saved
+		{
+			public HashSet<string> Players { get; set; } = new HashSet<string>();
+			// contest number -> player id -> best score (rows)
+			public Dictionary<int, Dictionary<string, int>> Scores { get; set; } = new Dictionary<int, Dictionary<string, int>>();
+		}
+
+		// Called with the gate held.
+		void Save()
+		{
+			if (dataFile != null)
+				File.WriteAllText(dataFile, JsonSerializer.Serialize(saved));
+		}
+
+		// Contest n covers the n-th stretch of contestSeconds since the Unix epoch, so a restarted
+		// server answers the same contest.
 		int Contest(out double secondsLeft)
 		{
-			double t = Stopwatch.GetElapsedTime(start).TotalSeconds;
+			double t = (DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds;
 			int n = (int)Math.Floor(t / contestSeconds) + 1;
 			secondsLeft = n * contestSeconds - t;
 			return n;
@@ -82,6 +105,7 @@ public static class GameServerHost
 			{
 				if (!players.Add(puid))
 					return new { UIDTaken = 1 };
+				Save();
 			}
 			return new { ok = 1 };
 		}
@@ -93,12 +117,14 @@ public static class GameServerHost
 				if (puid == null || !players.Contains(puid))
 					return new { CallAgain = 1 };
 				int current = Contest(out double left);
-				// Rounded up, so the game's clock never runs out before the contest does.
-				int s = (int)Math.Ceiling(left);
+				// Rounded down, so the game's clock runs out no later than the contest does, and no
+				// upload of the ended contest's run reaches the next one.
+				int s = (int)left;
 				List<object> results = new List<object>();
-				for (int c = current - 1; c >= 1; c--)
+				foreach (int c in scores.Keys.Where(c => c < current).OrderByDescending(c => c))
 				{
-					if (scores.TryGetValue(c, out Dictionary<string, int> board) && board.TryGetValue(puid, out int mine))
+					Dictionary<string, int> board = scores[c];
+					if (board.TryGetValue(puid, out int mine))
 						results.Add(new { rankGlobal = Rank(board, mine), nbPlayersGlobal = board.Count });
 				}
 				return new
@@ -142,7 +168,11 @@ public static class GameServerHost
 				int current = Contest(out _);
 				if (!scores.TryGetValue(current, out Dictionary<string, int> board))
 					scores[current] = board = new Dictionary<string, int>();
-				board[uid] = board.TryGetValue(uid, out int best) ? Math.Max(best, score) : score;
+				if (!board.TryGetValue(uid, out int best) || score > best)
+				{
+					board[uid] = score;
+					Save();
+				}
 				int mine = board[uid];
 				// The four nearest, listed highest first: the game takes the last entry above
 				// the avatar and the first one below it as its neighbours.

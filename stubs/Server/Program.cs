@@ -6,13 +6,15 @@ namespace GameServer;
 public static class Program
 {
 	// --urls (default http://127.0.0.1:5080), --contest-seconds or CONTEST_SECONDS (default 86400),
-	// --refresh-seconds or REFRESH_SECONDS (default 5). "--name value" and "--name=value" both work.
+	// --refresh-seconds or REFRESH_SECONDS (default 5), --data-file or DATA_FILE (default GameServer.json,
+	// where players and scores are kept). "--name value" and "--name=value" both work.
 	public static void Main(string[] args)
 	{
 		string url = Setting(args, "urls", null) ?? "http://127.0.0.1:5080";
 		double contest = double.Parse(Setting(args, "contest-seconds", "CONTEST_SECONDS") ?? "86400", CultureInfo.InvariantCulture);
 		double refresh = double.Parse(Setting(args, "refresh-seconds", "REFRESH_SECONDS") ?? "5", CultureInfo.InvariantCulture);
-		WebApplication app = GameServerHost.Start(url, contest, refresh);
+		string data = Setting(args, "data-file", "DATA_FILE") ?? "GameServer.json";
+		WebApplication app = GameServerHost.Start(url, contest, refresh, data);
 		Console.WriteLine("Game server stand-in listening on " + GameServerHost.Address(app));
 		app.WaitForShutdown();
 	}

@@ -11,11 +11,7 @@ namespace UnityEngine
 {
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-		Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
-		Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-		Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-		ChineseTraditional, Unknown
+		Chinese, French, ChineseSimplified, ChineseTraditional, Unknown
 	}
 
 	public static class Application
@@ -68,15 +64,6 @@ namespace UnityEngine
 						}
 						return SystemLanguage.Chinese;
 					case "fr": return SystemLanguage.French;
-					case "en": return SystemLanguage.English;
-					case "de": return SystemLanguage.German;
-					case "es": return SystemLanguage.Spanish;
-					case "it": return SystemLanguage.Italian;
-					case "ja": return SystemLanguage.Japanese;
-					case "ko": return SystemLanguage.Korean;
-					case "pt": return SystemLanguage.Portuguese;
-					case "ru": return SystemLanguage.Russian;
-					case "nl": return SystemLanguage.Dutch;
 					default: return SystemLanguage.Unknown;
 				}
 			}

@@ -12,16 +12,10 @@ namespace UnityEngine
 		/// <summary>Every PlayOneShot, in order (stand-in only).</summary>
 		public List<(AudioClip clip, float volume)> OneShots = new List<(AudioClip clip, float volume)>();
 
-		public AudioClip clip { get; set; }
-		public bool loop { get; set; }
+		public bool loop { set { } }
 
 		/// <summary>True after a play until Stop.</summary>
 		public bool isPlaying { get; private set; }
-
-		public void Play()
-		{
-			isPlaying = true;
-		}
 
 		public void PlayDelayed(float delay)
 		{

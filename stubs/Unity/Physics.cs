@@ -11,8 +11,7 @@ namespace UnityEngine
 		// Each name keeps its number; names not listed get the next free one.
 		static readonly Dictionary<string, int> layers = new Dictionary<string, int>
 		{
-			{ "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
-			{ "HardBrick", 8 }, { "SoftBrick", 9 }
+			{ "Default", 0 }, { "HardBrick", 8 }, { "SoftBrick", 9 }
 		};
 		static int nextLayer = 10;
 
@@ -37,7 +36,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public float distance;
-		public Vector3 point;
 		public Collider collider;
 	}
 
@@ -65,7 +63,6 @@ namespace UnityEngine
 					{
 						hit = true;
 						hitInfo.distance = distance;
-						hitInfo.point = origin + dir * distance;
 						hitInfo.collider = box;
 					}
 				}
@@ -119,16 +116,8 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0,
 		FreezePositionX = 2,
-		FreezePositionY = 4,
-		FreezePositionZ = 8,
-		FreezeRotationX = 16,
-		FreezeRotationY = 32,
-		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126
+		FreezeRotation = 112
 	}
 
 	/// <summary>Keeps velocity and mass; the stand-in moves no body.</summary>
@@ -136,7 +125,7 @@ namespace UnityEngine
 	{
 		public Vector3 velocity { get; set; }
 		public float mass { get; set; } = 1;
-		public RigidbodyConstraints constraints { get; set; }
+		public RigidbodyConstraints constraints { set { } }
 
 		/// <summary>Force mode Force: one physics step of the force.</summary>
 		public void AddForce(Vector3 force)
@@ -159,7 +148,7 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public float radius { get; set; } = 0.5f;
+		public float radius { set { } }
 	}
 
 	public class CapsuleCollider : Collider

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static uint s0, s1, s2, s3;
-		static int lastSeed;
 
 		static Random()
 		{
@@ -15,13 +14,11 @@ namespace UnityEngine
 
 		public static int seed
 		{
-			get { return lastSeed; }
 			set { InitState(value); }
 		}
 
 		static void InitState(int value)
 		{
-			lastSeed = value;
 			s0 = (uint)value;
 			s1 = s0 * 1812433253u + 1;
 			s2 = s1 * 1812433253u + 1;
@@ -43,18 +40,6 @@ namespace UnityEngine
 		{
 			double t = (Next() & 0x7FFFFF) / 8388607.0;
 			return (float)(min + (max - (double)min) * t);
-		}
-
-		/// <summary>From min included to max excluded.</summary>
-		public static int Range(int min, int max)
-		{
-			if (min == max)
-			{
-				return min;
-			}
-			long span = (long)max - min;
-			long offset = (long)(Next() % (ulong)Math.Abs(span));
-			return (int)(span > 0 ? min + offset : min - offset);
 		}
 	}
 }

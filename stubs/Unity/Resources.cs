@@ -8,8 +8,8 @@ using System.Text.Json;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Resources/PATH.json is a prefab: {"name", "tag", "layer" (a name), "active", "position", "rotation"
-	/// (Euler angles), "scale", "components": [{"type": "BoxCollider", "isTrigger": true, ...}], "children": [...]}.
+	/// Resources/PATH.json is a prefab: {"name", "tag", "layer" (a name), "active",
+	/// "components": [{"type": "BoxCollider", "isTrigger": true, ...}], "children": [...]}.
 	/// Resources/PATH.wav is an audio clip named after the file.
 	/// </summary>
 	public static class Resources
@@ -68,18 +68,6 @@ namespace UnityEngine
 			go.tag = Text(e, "tag") ?? "Untagged";
 			go.layer = LayerMask.NameToLayer(Text(e, "layer") ?? "Default");
 			go.activeSelf = !e.TryGetProperty("active", out JsonElement active) || active.GetBoolean();
-			if (e.TryGetProperty("position", out JsonElement position))
-			{
-				go.tf.localPos = (Vector3)Convert(position, typeof(Vector3));
-			}
-			if (e.TryGetProperty("rotation", out JsonElement rotation))
-			{
-				go.tf.localRot = Quaternion.Euler((Vector3)Convert(rotation, typeof(Vector3)));
-			}
-			if (e.TryGetProperty("scale", out JsonElement scale))
-			{
-				go.tf.localScl = (Vector3)Convert(scale, typeof(Vector3));
-			}
 			if (parent != null)
 			{
 				go.tf.parentTf = parent;
@@ -170,26 +158,14 @@ namespace UnityEngine
 				property.SetValue(component, Convert(value, property.PropertyType));
 				return;
 			}
-			for (Type t = component.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo field = t.GetField(member, flags | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					field.SetValue(component, Convert(value, field.FieldType));
-					return;
-				}
-			}
 			throw new InvalidDataException(component.GetType().Name + " has no member " + member);
 		}
 
-		/// <summary>Numbers, booleans, strings, enum names, [x, y(, z)] vectors, [r, g, b(, a)] colours, and a vertex count for a mesh.</summary>
+		/// <summary>Booleans, floats, [x, y, z] vectors, and a vertex count for a mesh.</summary>
 		static object Convert(JsonElement value, Type type)
 		{
 			if (type == typeof(bool)) return value.GetBoolean();
 			if (type == typeof(float)) return value.GetSingle();
-			if (type == typeof(int)) return value.GetInt32();
-			if (type == typeof(string)) return value.GetString();
-			if (type.IsEnum) return Enum.Parse(type, value.GetString());
 			if (type == typeof(Mesh)) return new Mesh { vertices = new Vector3[value.GetInt32()] };
 			List<float> n = new List<float>();
 			foreach (JsonElement x in value.EnumerateArray())
@@ -197,8 +173,6 @@ namespace UnityEngine
 				n.Add(x.GetSingle());
 			}
 			if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
-			if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
-			if (type == typeof(Color)) return new Color(n[0], n[1], n[2], n.Count > 3 ? n[3] : 1);
 			throw new InvalidDataException("Prefab values of type " + type.Name + " are not supported.");
 		}
 

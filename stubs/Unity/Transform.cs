@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: the transform hierarchy (local and world position, rotation and scale).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentTf;
 		internal List<Transform> children = new List<Transform>();
@@ -16,12 +15,6 @@ namespace UnityEngine
 		{
 			get { return localPos; }
 			set { localPos = value; }
-		}
-
-		public Quaternion localRotation
-		{
-			get { return localRot; }
-			set { localRot = value; }
 		}
 
 		public Vector3 localScale
@@ -40,12 +33,6 @@ namespace UnityEngine
 		{
 			get { return parentTf == null ? localRot : parentTf.rotation * localRot; }
 			set { localRot = parentTf == null ? value : Quaternion.Inverse(parentTf.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		/// <summary>Scales multiplied up the hierarchy (exact without rotated, non-uniform parents).</summary>
@@ -72,7 +59,6 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentTf; }
-			set { SetParent(value); }
 		}
 
 		public int childCount
@@ -83,11 +69,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return children[index];
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return new List<Transform>(children).GetEnumerator();
 		}
 
 		/// <summary>Rotates about the object's own axes.</summary>
@@ -184,7 +165,6 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		Vector2 size;
-		Vector2 pivotPoint = new Vector2(0.5f, 0.5f);
 
 		/// <summary>With the anchors at the parent's centre this is the local position.</summary>
 		public Vector3 anchoredPosition3D
@@ -201,8 +181,7 @@ namespace UnityEngine
 
 		public Vector2 pivot
 		{
-			get { return pivotPoint; }
-			set { pivotPoint = value; }
+			set { }
 		}
 	}
 }

@@ -5,21 +5,17 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public abstract class Graphic : MonoBehaviour
 	{
-		// The alpha the graphic fades to (the canvas renderer's alpha in the engine).
-		internal float alpha = 1;
-
 		public Color color { get; set; } = Color.white;
-		public bool raycastTarget { get; set; } = true;
+		public bool raycastTarget { set { } }
 
 		public RectTransform rectTransform
 		{
 			get { return (RectTransform)transform; }
 		}
 
-		/// <summary>Only the target alpha is kept: there is no renderer to fade.</summary>
+		/// <summary>Does nothing: there is no renderer to fade.</summary>
 		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
 		{
-			this.alpha = alpha;
 		}
 	}
 

@@ -268,8 +268,9 @@ public class PickupTests : GameTest
 			}, 1000);
 			Assert.InRange(shots[0] - start, 1.5f, 7.55f);
 			Assert.InRange(shots[1] - shots[0] - (shots[0] - start), -0.03f, 0.03f);
-			// It waits 1.5 s in the cannon, then flies 3 s toward the middle.
-			Assert.InRange(dead - shots[0], 4.45f, 4.55f);
+			// It waits 1.5 s in the cannon, then flies 3 s toward the middle; each wait may end a
+			// frame late, and a new bullet's Start runs again on the next frame.
+			Assert.InRange(dead - shots[0], 4.45f, 4.57f);
 			Assert.InRange(side * (canon.transform.position.z - bullet.transform.position.z), 3f, 3.3f);
 		}
 	}

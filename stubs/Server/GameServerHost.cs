@@ -58,8 +58,6 @@ public static class GameServerHost
 		readonly double contestSeconds, refreshSeconds;
 		readonly string dataFile;
 		readonly Saved saved = new Saved();
-		readonly HashSet<string> players;
-		readonly Dictionary<int, Dictionary<string, int>> scores;
 
 		public Game(double contestSeconds, double refreshSeconds, string dataFile)
 		{
@@ -68,8 +66,6 @@ public static class GameServerHost
 			this.dataFile = dataFile;
 			if (dataFile != null && File.Exists(dataFile))
 				saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(dataFile));
-			players = saved.Players;
-			scores = saved.Scores;
 		}
 
 		// What the data file holds.
@@ -103,7 +99,7 @@ public static class GameServerHost
 				return new { error = "missing puid" };
 			lock (gate)
 			{
-				if (!players.Add(puid))
+				if (!saved.Players.Add(puid))
 					return new { UIDTaken = 1 };
 				Save();
 			}
@@ -114,16 +110,16 @@ public static class GameServerHost
 		{
 			lock (gate)
 			{
-				if (puid == null || !players.Contains(puid))
+				if (puid == null || !saved.Players.Contains(puid))
 					return new { CallAgain = 1 };
 				int current = Contest(out double left);
 				// Rounded down, so the game's clock runs out no later than the contest does, and no
 				// upload of the ended contest's run reaches the next one.
 				int s = (int)left;
 				List<object> results = new List<object>();
-				foreach (int c in scores.Keys.Where(c => c < current).OrderByDescending(c => c))
+				foreach (int c in saved.Scores.Keys.Where(c => c < current).OrderByDescending(c => c))
 				{
-					Dictionary<string, int> board = scores[c];
+					Dictionary<string, int> board = saved.Scores[c];
 					if (board.TryGetValue(puid, out int mine))
 						results.Add(new { rankGlobal = Rank(board, mine), nbPlayersGlobal = board.Count });
 				}
@@ -163,11 +159,11 @@ public static class GameServerHost
 				return new { error = "checksum mismatch" };
 			lock (gate)
 			{
-				if (!players.Contains(uid))
+				if (!saved.Players.Contains(uid))
 					return new { error = "unknown uid" };
 				int current = Contest(out _);
-				if (!scores.TryGetValue(current, out Dictionary<string, int> board))
-					scores[current] = board = new Dictionary<string, int>();
+				if (!saved.Scores.TryGetValue(current, out Dictionary<string, int> board))
+					saved.Scores[current] = board = new Dictionary<string, int>();
 				if (!board.TryGetValue(uid, out int best) || score > best)
 				{
 					board[uid] = score;

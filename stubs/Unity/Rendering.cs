@@ -46,11 +46,6 @@ namespace UnityEngine
 		{
 		}
 
-		internal Material(Material source)
-		{
-			name = source.name;
-		}
-
 		public void SetColor(string propertyName, Color value)
 		{
 		}
@@ -73,7 +68,7 @@ namespace UnityEngine
 			{
 				if (!ownsMaterial)
 				{
-					shared = new Material(shared) { name = shared.name + " (Instance)" };
+					shared = new Material { name = shared.name + " (Instance)" };
 					ownsMaterial = true;
 				}
 				return shared;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -6,7 +8,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The game's start: does the engine's part and no more. It builds the scene, runs the engine
-/// stand-in's frames and reads typed lines, printing what the screen shows after each:
+/// stand-in's frames all the time in real time and reads typed lines beside them, carrying each
+/// out between two frames and printing what the screen shows after it:
 ///   a public GUIScript method with no parameters (a button press), e.g. ClickStartEndlessModeNormal
 ///   touch [frames]      a touch held for that many frames (10 by default)
 ///   contact NAME        the avatar touches the nearest active object of that name
@@ -18,11 +21,28 @@ public static class Program
 	public static void Main()
 	{
 		GUIScript gui = Scene.Build();
-		EngineLoop.Frame();
+		Frame();
 		Show();
-		string line;
-		while ((line = Console.ReadLine()) != null)
+		// Lines are read beside the frames, which go on while nothing is typed.
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		Thread reader = new Thread(() =>
 		{
+			string typed;
+			while ((typed = Console.ReadLine()) != null)
+			{
+				lines.Add(typed);
+			}
+			lines.CompleteAdding();
+		});
+		reader.IsBackground = true;
+		reader.Start();
+		while (!lines.IsCompleted)
+		{
+			if (!lines.TryTake(out string line))
+			{
+				Frame();
+				continue;
+			}
 			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0)
 			{
@@ -70,16 +90,35 @@ public static class Program
 		EngineLoop.Quit();
 	}
 
-	/// <summary>
-	/// Frames paced to real time, so the server's answers arrive as they would while playing.
-	/// </summary>
 	static void Run(int frames)
 	{
 		for (int i = 0; i < frames; i++)
 		{
-			EngineLoop.Frame();
-			Thread.Sleep((int)(EngineLoop.Step * 1000));
+			Frame();
 		}
+	}
+
+	static readonly Stopwatch Clock = Stopwatch.StartNew();
+	static double lastFrameAt = double.NegativeInfinity;
+
+	/// <summary>
+	/// Frames keep to real time as the engine's do: each starts a step after the one before, or at
+	/// once when the one before took longer.
+	/// </summary>
+	static void Frame()
+	{
+		double now = Clock.Elapsed.TotalSeconds;
+		double at = lastFrameAt + EngineLoop.Step;
+		if (at > now)
+		{
+			Thread.Sleep(TimeSpan.FromSeconds(at - now));
+		}
+		else
+		{
+			at = now;
+		}
+		lastFrameAt = at;
+		EngineLoop.Frame();
 	}
 
 	/// <summary>

@@ -72,7 +72,9 @@ public class ContestTests : GameTest
 		RunUntil(() => Root.Game.LevelSeed == contest, 20000);
 		Gui.ClickStartEndlessModeNormal();
 		ClimbTo(4);
-		RunUntil(() => PlayerPrefs.GetInt("dlycttrank") > 0);
+		// Frames at the engine's pace, so that a slow answer on a busy machine still ranks the
+		// run before the game's clock (ahead of the server's) runs out.
+		RunUntil(() => PlayerPrefs.GetInt("dlycttrank") > 0, 3000, 20);
 		RunUntil(() => Shows("InGameEndMenu"));
 		Assert.Equal("Time's up !", TextOf("MENDTT"));
 		Assert.Equal(0, PlayerPrefs.GetInt("dlyctnsff"));

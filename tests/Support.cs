@@ -82,10 +82,11 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Frames go on until done, with a little real time for the server's answers. The avatar is
-	/// held where it is: with no body moving, it would take itself for stuck and lift itself.
+	/// Frames go on until done, with a little real time for the server's answers (sleepMs after
+	/// each). The avatar is held where it is: with no body moving, it would take itself for stuck
+	/// and lift itself.
 	/// </summary>
-	protected static void RunUntil(Func<bool> done, int frames = 3000)
+	protected static void RunUntil(Func<bool> done, int frames = 3000, int sleepMs = 1)
 	{
 		GameObject avatar = Avatar;
 		Vector3 at = avatar.transform.position;
@@ -93,7 +94,7 @@ public abstract class GameTest : IDisposable
 		{
 			EngineLoop.Frame();
 			avatar.transform.position = at;
-			Thread.Sleep(1);
+			Thread.Sleep(sleepMs);
 		}
 		Assert.True(done(), "not reached in " + frames + " frames");
 	}

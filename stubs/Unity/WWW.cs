@@ -17,13 +17,18 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A GET, or a form-urlencoded POST with a form; isDone turns true when the answer or a failure arrived.</summary>
+	/// <summary>
+	/// A GET, or a form-urlencoded POST with a form; isDone turns true when the answer or a failure
+	/// arrived, and no sooner than the frame after the one that sent it: the engine hands answers to
+	/// the scripts between frames.
+	/// </summary>
 	public class WWW : IDisposable
 	{
 		// One client for every request; its default handler honours the standard proxy settings (HTTP_PROXY).
 		static readonly HttpClient client = new HttpClient();
 
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
+		readonly float sentAt = Time.time;
 		volatile bool done;
 		string body = "";
 		string failure;
@@ -64,18 +69,18 @@ namespace UnityEngine
 
 		public bool isDone
 		{
-			get { return done; }
+			get { return done && Time.time > sentAt; }
 		}
 
 		public string text
 		{
-			get { return done ? body : ""; }
+			get { return isDone ? body : ""; }
 		}
 
 		/// <summary>Null on success; the failure or the status otherwise.</summary>
 		public string error
 		{
-			get { return done ? failure : null; }
+			get { return isDone ? failure : null; }
 		}
 
 		public void Dispose()

@@ -37,6 +37,11 @@ public class BonusBlockScript : MonoBehaviour {
 
     void Start () {
 
+        // The engine runs Start once more after the first OnEnable, which has rolled already:
+        // every roll sets one flag.
+        if (isCoins || isGiant || isSuperMan || isMagnet || isTopHat || isShield)
+            return;
+
         // 50% coins. The other half splits into five bands of 20, so each power-up is about 10%
         // overall. The roll tops out at 99.9, so the shield band is slightly short.
         float jason = Random.Range(0.0f, 99.9f);

@@ -26,15 +26,19 @@ public class BulletScript : MonoBehaviour {
         falling = false;
         MultDown = -1;
         GetComponent<Collider>().enabled = true;
+        GetComponent<TrailRenderer>().enabled = true;
         Start();
     }
 	// Use this for initialization
 	void Start () {
+        // The engine runs Start once more after the first OnEnable, which has run it already.
+        if (StartIn > 0)
+            return;
         GameRoot.Instance.SND.PlayHydraulicSound(Mathf.Abs(transform.position.y - GameRoot.Instance.Avatar.transform.position.y));
         StartIn = Time.time + 1.5f;
-        // Exact compare with the 270 that CanonScript sets. It decides which way a knocked bullet
-        // slides: +1 for 270, -1 otherwise.
-        if (transform.rotation.eulerAngles.z == 270)
+        // Compared after rounding with the 270 that CanonScript sets, as the angle reads back with
+        // float error. It decides which way a knocked bullet slides: +1 for 270, -1 otherwise.
+        if (Mathf.Round(transform.rotation.eulerAngles.z) == 270)
         {
             MultDown = 1;
         }   

@@ -49,7 +49,7 @@ public class CanonScript : MonoBehaviour {
             Bullet.transform.localScale = Vector3.one * 0.2f;
             // BulletScript reads z 270 to choose its slide direction.
             float z = 90.0f;
-            if (transform.rotation.eulerAngles.y != 90)
+            if (Mathf.Round(transform.rotation.eulerAngles.y) != 90)
                 z = 270.0f;
             Bullet.transform.rotation = Quaternion.Euler(0, 270, z);
             // The transform is set before activation, so the bullet's OnEnable and Start see the

@@ -788,6 +788,7 @@ public class FloorZ : MonoBehaviour
 			// Sizes the shared color array once from the tile mesh's vertex count. Every back tile
 			// is given this same array.
 			currentBTcolors = new Color[MeshF.mesh.vertices.Length];
+			Destroy(TileBack2);
 			TileBack2 = null;
 		}
 

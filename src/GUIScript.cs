@@ -333,9 +333,9 @@ public class GUIScript : MonoBehaviour
 	 */
 	private string GetRankPart(int value)
 	{
-		// 11 is caught early because its last digit is 1, which would otherwise pick the text for
-		// 1. Ranks 12, 13, 111 and so on are not caught and still take the 1, 2 or 3 texts.
-		if (value == 11)
+		// 11, 12 and 13 (also 111 and so on) are caught early because their last digit would
+		// otherwise pick the text for 1, 2 or 3.
+		if (value % 100 >= 11 && value % 100 <= 13)
 		{
 			return Singleton<GameRoot>.Instance.TXT.getTextFor(58);
 		}
@@ -1155,10 +1155,9 @@ public class GUIScript : MonoBehaviour
 				// point are added for each later result.
 				for (int i = 1; i < nbRes; i++)
 				{
-					// X spreads points as i+1 of nbRes slices of MaxWidth, so the first drawn
-					// point already sits at 2/nbRes of the width. With nbRes = 4 the x positions
-					// are 50%, 75% and 100%, while the start point sits at x = 0.
-					Vector2 actPoint = new Vector2(((100.0f / nbRes) * (i + 1)) * MaxWidth / 100, Singleton<GameRoot>.Instance.Game.GraphRes[i] * MaxHeight / 100);
+					// X spreads points as i of nbRes-1 slices of MaxWidth. With nbRes = 4 the x
+					// positions are 33%, 67% and 100%, while the start point sits at x = 0.
+					Vector2 actPoint = new Vector2(((100.0f / (nbRes - 1)) * i) * MaxWidth / 100, Singleton<GameRoot>.Instance.Game.GraphRes[i] * MaxHeight / 100);
 
 					AddLine(GraphLines, new Vector2(GraphOri.transform.position.x + PrevPoint.x, GraphOri.transform.position.y + PrevPoint.y), new Vector2(GraphOri.transform.position.x + actPoint.x, GraphOri.transform.position.y + actPoint.y), 2.0f, new Color(163.0f / 255.0f, 59.0f / 255.0f, 255.0f / 255.0f));
 					AddPoint(GraphPoints, new Vector2(GraphOri.transform.position.x + actPoint.x, GraphOri.transform.position.y + actPoint.y), 8.0f, new Color(163.0f / 255.0f, 59.0f / 255.0f, 255.0f / 255.0f), GraphOri.GetComponent<UnityEngine.UI.Image>().sprite);

@@ -242,14 +242,15 @@ public class NetAPI : MonoBehaviour
 		if(checkUid != null && checkUid.isDone)
 		{
 			JSONNode answer = JSON.Parse (checkUid.text);
-			if(answer["ok"] != null)
+			if(answer != null && answer["ok"] != null)
 			{
 				UIDReady = true;
 				checkUid = null;
 				// Persisted so the next launch skips registration.
 				PlayerPrefs.SetInt ("plr_rgtrd", 1);
 			}
-			else if(answer["error"] != null)
+			// A failed request has no answer and is retried as an error is.
+			else if(answer == null || answer["error"] != null)
 			{
 				checkUid = null;				
 				RegisterUID();
@@ -297,7 +298,7 @@ public class NetAPI : MonoBehaviour
 		if(SrvCheck != null && SrvCheck.isDone)
 		{
 			JSONNode answer = JSON.Parse (SrvCheck.text);
-			if(answer["ContestId"] != null)
+			if(answer != null && answer["ContestId"] != null)
 			{
 				ClockSync=true;
 				
@@ -352,13 +353,13 @@ public class NetAPI : MonoBehaviour
 				
 				
 			}			
-			else if (answer["Wait"] != null)
+			else if (answer != null && answer["Wait"] != null)
 			{
-				// Wait and CallAgain only delay the next check. Any other reply leaves the timer
-				// as it is, so a retry comes as soon as it has passed.
+				// Wait and CallAgain only delay the next check. Any other reply, or a failed
+				// request, leaves the timer as it is, so a retry comes as soon as it has passed.
 				SrvCheckTimer = Time.time + 5;
 			}	
-			else if (answer["CallAgain"] != null)
+			else if (answer != null && answer["CallAgain"] != null)
 			{
 				SrvCheckTimer = Time.time + 15;
 			}	

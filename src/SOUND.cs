@@ -287,7 +287,7 @@ public class SOUND : MonoBehaviour {
 		float rangeSound = UnityEngine.Random.Range(min, max);
 		
 		RunAudioSource.loop = true;
-		RunAudioSource.PlayOneShot(RunSound);
+		RunAudioSource.PlayOneShot(RunSound, rangeSound);
 		// ResumeRunSound replays the clip once this time has passed or the source has stopped.
 		RunSoundEndAt = Time.time+0.604f;
 	}

@@ -97,6 +97,7 @@ public class ThirdPersonController : MonoBehaviour {
 		TargetMagnetSize_Coef = 0.9f;
 		isGiant = false;
 		isSuperMan = false;
+		MagnetArea.SetActive(false);
 		hasMagnet = false;
 		hasTopHat = false;
 		TopHatUntil = 0;
@@ -104,6 +105,7 @@ public class ThirdPersonController : MonoBehaviour {
 		SuperManUntil = 0;
 		MagnetUntil = 0;
 		ShieldUntil = 0;
+		DeactivateShield();
 		hasShield = false;
 
 		m_Animator = GetComponent<Animator>();
@@ -335,7 +337,7 @@ public class ThirdPersonController : MonoBehaviour {
 			
 				currentstep =  Mathf.Ceil(currentstep);
 				if (currentstep * stepsize < maxFloor) {
-					currentstep = maxFloor;
+					currentstep = maxFloor / stepsize;
 				}
 
 
@@ -345,9 +347,8 @@ public class ThirdPersonController : MonoBehaviour {
 				m_Rigidbody.velocity = Vector3.zero;
 			} else {
 				if (jumping == true) {
-					// A wall in front alone cannot start a jump; the face-wall branch below only
-					// runs while grounded is false and back wall is false.
-					if (m_BackAgainstWall == true || m_IsGrounded == true) {
+					// As in Move, the ground or a wall behind or in front starts the jump.
+					if (m_BackAgainstWall == true || m_IsGrounded == true || m_FaceAgainstWall == true) {
 						Singleton<GameRoot>.Instance.JumpPool.UseJumpPart(Scale_Coef);
 						if (m_IsGrounded == true) {
 							m_Rigidbody.velocity = Vector3.zero;
@@ -557,8 +558,8 @@ public class ThirdPersonController : MonoBehaviour {
 			if (hasMagnet == false) {
 				MagnetArea.SetActive(true);
 				hasMagnet = true;
-				TargetMagnetSize_Coef = 5.0f;
 			}
+			TargetMagnetSize_Coef = 5.0f;
 			MagnetUntil = Time.time + Singleton<GameRoot>.Instance.Game.BonusMagnetDuration;
 		}
 	}

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,6 +26,28 @@ public class ContestTests : GameTest
 		OwnServer(dataFile: data);
 		Launch();
 		Assert.Equal(uid, PlayerPrefs.GetString("User_UID"));
+	}
+
+	[Fact]
+	public void ALaunchWhileTheServerIsDownWaitsOnTheLoadingScreenUntilItAnswers()
+	{
+		string data = Path.Combine(Application.persistentDataPath, "GameServer.json");
+		// The first launch registers the player, the second only checks the server.
+		for (int launch = 0; launch < 2; launch++)
+		{
+			OwnServer(dataFile: data);
+			ServerDown();
+			Gui = Scene.Build();
+			EngineLoop.Frame();
+			// The request sent in that frame has failed by then.
+			Thread.Sleep(1000);
+			Hold(2);
+			Assert.True(Shows("LoadingMenu"));
+			OwnServer(dataFile: data);
+			RunUntil(() => Shows("MainMenu"));
+			EngineLoop.Quit();
+			EngineLoop.Reset();
+		}
 	}
 
 	void PlayContestTo(int floor)

@@ -69,7 +69,7 @@ public class MovementTests : GameTest
 	}
 
 	[Fact]
-	public void AHeldTouchJumpsFromTheGroundAndFromAWallBehind()
+	public void AHeldTouchJumpsFromTheGroundAndFromAWallBehindOrInFront()
 	{
 		Play();
 		At(Ground, 2);
@@ -78,11 +78,19 @@ public class MovementTests : GameTest
 		Assert.True(Body.velocity.y > 3 && Body.velocity.z > 1);
 		Assert.Equal(1, JumpSounds);
 
-		Wall(0.25f);
+		GameObject behind = Wall(0.25f);
 		Body.velocity = Vector3.down;
 		Touch(Air);
 		Assert.True(Body.velocity.y > 3);
 		Assert.Equal(2, JumpSounds);
+
+		// From a wall in front it jumps away from it.
+		behind.SetActive(false);
+		Wall(0.7f);
+		Body.velocity = Vector3.down;
+		Touch(Air);
+		Assert.True(Body.velocity.y > 3 && Body.velocity.z < -1);
+		Assert.Equal(3, JumpSounds);
 	}
 
 	[Fact]

@@ -107,6 +107,14 @@ public class PickupTests : GameTest
 	{
 		Launch();
 		Gui.ClickStartEndlessModeRelax();
+		// A new brick rolls once, so half of them drop coins.
+		GameObject[] fresh = Enumerable.Range(0, 400).Select(i => Object.Instantiate(Resources.Load("BonusBrick")) as GameObject).ToArray();
+		EngineLoop.Frame();
+		Assert.InRange(fresh.Count(b => b.GetComponentInChildren<BonusBlockScript>().GetBonusType() == "Coin"), 150, 250);
+		foreach (GameObject b in fresh)
+		{
+			Object.Destroy(b);
+		}
 		GameObject brick = Object.Instantiate(Resources.Load("BonusBrick")) as GameObject;
 		for (int contest = 0; contest < 2; contest++)
 		{
@@ -213,6 +221,14 @@ public class PickupTests : GameTest
 		Assert.True(CoinsX2);
 		Hold(110);
 		Assert.False(CoinsX2);
+
+		// A new run takes every power-up away.
+		PickUp("Shield");
+		PickUp("Magnet");
+		Gui.ClickQuit();
+		Gui.ClickRestart();
+		Assert.False(Tpc.Shield.activeInHierarchy);
+		Assert.False(Tpc.MagnetArea.activeInHierarchy);
 	}
 
 	[Fact]
@@ -243,12 +259,13 @@ public class PickupTests : GameTest
 	{
 		Launch();
 		Gui.ClickStartEndlessModeNormal();
-		// One on each wall, turned as FloorZ turns them.
+		// One on each wall, turned in two steps, so that its angle reads back with rounding.
 		for (int side = -1; side <= 1; side += 2)
 		{
 			GameObject canon = Object.Instantiate(Resources.Load("Canon")) as GameObject;
 			canon.transform.position = new Vector3(0, 1000 + side, 1.4f * side);
-			canon.transform.rotation = Quaternion.Euler(0, -90 * side, 0);
+			canon.transform.rotation = Quaternion.Euler(0, 15, 0);
+			canon.transform.Rotate(0, -90 * side - 15, 0);
 			float start = Time.time, dead = 0;
 			System.Collections.Generic.List<float> shots = new System.Collections.Generic.List<float>();
 			GameObject bullet = null;
@@ -269,7 +286,7 @@ public class PickupTests : GameTest
 			Assert.InRange(shots[0] - start, 1.5f, 7.55f);
 			Assert.InRange(shots[1] - shots[0] - (shots[0] - start), -0.03f, 0.03f);
 			// It waits 1.5 s in the cannon, then flies 3 s toward the middle; each wait may end a
-			// frame late, and a new bullet's Start runs again on the next frame.
+			// frame late.
 			Assert.InRange(dead - shots[0], 4.45f, 4.57f);
 			Assert.InRange(side * (canon.transform.position.z - bullet.transform.position.z), 3f, 3.3f);
 		}

@@ -60,6 +60,15 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// This test's own server stops: the game's requests fail until OwnServer starts another.
+	/// </summary>
+	protected void ServerDown()
+	{
+		own.StopAsync().Wait();
+		own = null;
+	}
+
+	/// <summary>
 	/// The scene loads, the loading screen shows while the player registers and the server is
 	/// checked, then the main menu.
 	/// </summary>

@@ -22,11 +22,6 @@ namespace UnityEngine
 			isPlaying = true;
 		}
 
-		public void PlayOneShot(AudioClip clip)
-		{
-			PlayOneShot(clip, 1f);
-		}
-
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			OneShots.Add((clip, volumeScale));

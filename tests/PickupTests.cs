@@ -86,7 +86,11 @@ public class PickupTests : GameTest
 		Gui.ClickStartEndlessModeNormal();
 		GameObject brick = Nearest("BonusBrick");
 		Transform floor = brick.transform.parent;
-		int coins = floor.GetComponentsInChildren<CoinScript>().Length;
+		// The day's tower decides what the nearest brick rolled; its drop lands on its floor.
+		string bonus = brick.GetComponentInChildren<BonusBlockScript>().GetBonusType();
+		string drop = (bonus == "Giant" || bonus == "SuperMan" ? "Gem" + bonus : bonus) + "Script";
+		System.Func<int> drops = () => floor.GetComponentsInChildren<MonoBehaviour>().Count(m => m.GetType().Name == drop);
+		int before = drops();
 		Avatar.transform.position = brick.transform.position - new Vector3(0, 0.4f, 0);
 		Assert.True(Program.Contact("BonusBrick"));
 		Hold(1);
@@ -97,7 +101,7 @@ public class PickupTests : GameTest
 		Hold(8);
 		Assert.False(brick.activeInHierarchy);
 		Assert.Null(brick.transform.parent);
-		Assert.True(floor.GetComponentsInChildren<CoinScript>().Length > coins);
+		Assert.True(drops() > before);
 		Hold(65);
 		Assert.True(star == null);
 	}

@@ -192,11 +192,11 @@ public class GUIScript : MonoBehaviour
 			{
 				if (t.gameObject.name == "TGO")
 				{
-					t.text = Singleton<GameRoot>.Instance.TXT.getTextFor(63) + " !!!";
+					t.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_GOCONTINUE) + " !!!";
 				}
 				else if (t.gameObject.name == "TGOCONT")
 				{
-					t.text = Singleton<GameRoot>.Instance.TXT.getTextFor(63) + " !!!";
+					t.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_GOCONTINUE) + " !!!";
 				}
 				
 				// Smaller fonts get smaller cuts: 10 or less loses 1, up to 18 loses 2, up to 30
@@ -227,55 +227,55 @@ public class GUIScript : MonoBehaviour
 		}
 
 		// INGAME_INTERFACE_PART //////////////////////////////////////////////
-		IGIPause.text = Singleton<GameRoot>.Instance.TXT.getTextFor(43);
+		IGIPause.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_PAUSE);
 
 		// MAINMENU_PART //////////////////////////////////////////////////////
 		// BUY_OBJECT_PART
-		XPGIANTTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(18);
-		XPSMANTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(19);
-		XPMAGNETTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(21);
-		XPMONEYTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(20);
-		XPSHIELDTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(22);
+		XPGIANTTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_GIANT);
+		XPSMANTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_SUPERMAN);
+		XPMAGNETTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_MAGNET);
+		XPMONEYTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_MONEY);
+		XPSHIELDTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_SHIELD);
 
-		XPADWATCH.text = Singleton<GameRoot>.Instance.TXT.getTextFor(31);
+		XPADWATCH.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_WATCH);
 
 		// PART MM
-		MMEndlessNormalTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(2);
-		LatestResultTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(8);
+		MMEndlessNormalTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_DAILYCONTEST);
+		LatestResultTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_LATESTRESULT);
 
 		// PROGRESS_PART //////////////////////////////////////////////////////
-		ProgressTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(10);
-		ProgressYGRVSO.text = Singleton<GameRoot>.Instance.TXT.getTextFor(11);
-		ProgressPro.text = Singleton<GameRoot>.Instance.TXT.getTextFor(13);
-		ProgressElite.text = Singleton<GameRoot>.Instance.TXT.getTextFor(12);
-		ProgressAVG.text = Singleton<GameRoot>.Instance.TXT.getTextFor(14);
-		ProgressNoob.text = Singleton<GameRoot>.Instance.TXT.getTextFor(15);
+		ProgressTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_PROGRESS);
+		ProgressYGRVSO.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_YOURGLOBALRANKVSOTHERS);
+		ProgressPro.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_PRO);
+		ProgressElite.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_ELITE);
+		ProgressAVG.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_AVERAGE);
+		ProgressNoob.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_NOOB);
 
 		// CREDITS
-		MMCREDITS.text = Singleton<GameRoot>.Instance.TXT.getTextFor(16);
-		PCMusic.text = Singleton<GameRoot>.Instance.TXT.getTextFor(32) + ": ourmusicbox.com";
-		PCRate.text = Singleton<GameRoot>.Instance.TXT.getTextFor(33);
-		PCFollow.text = Singleton<GameRoot>.Instance.TXT.getTextFor(34);
+		MMCREDITS.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CREDITS);
+		PCMusic.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_MUSIC) + ": ourmusicbox.com";
+		PCRate.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_RATETHEGAME);
+		PCFollow.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_FOLLOWMEONTWITTER);
 
 		// CHECKPOINT_PART ////////////////////////////////////////////////////
-		IGICpTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(35);
+		IGICpTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_UNLOCKCHECKPOINT);
 		
 		// The checkpoint price is written into the text as 200. It must match the cost check in
 		// ClickUnlockCheckPoint.
-		IGICpFor.text = Singleton<GameRoot>.Instance.TXT.getTextFor(36) + " 200 " + Singleton<GameRoot>.Instance.TXT.getTextFor(37);
+		IGICpFor.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_FOR) + " 200 " + Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_COINS);
 
 		// -----------------------------------------
 		// END_MENU_PART ////////////////////////////
 		// -----------------------------------------
-		MENDADTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(28);
-		MENDBACKTOMENU.text = Singleton<GameRoot>.Instance.TXT.getTextFor(47);
-		MENDRESUME.text = Singleton<GameRoot>.Instance.TXT.getTextFor(49);
-		MENDLASTCPTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(46);
+		MENDADTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_WATCHANAD);
+		MENDBACKTOMENU.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_BACKTOMENU);
+		MENDRESUME.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_RESUME);
+		MENDLASTCPTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_LASTCHECKPOINT);
 		// LOADING_MENU 
-		LMTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(53);
-		LMTACT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(54);
+		LMTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_SYNCING);
+		LMTACT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CONNECTING);
 
-		MENDScreenShotShare.text = Singleton<GameRoot>.Instance.TXT.getTextFor(61);
+		MENDScreenShotShare.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_SHARESCREENSHOT);
 
 	}
 
@@ -337,10 +337,10 @@ public class GUIScript : MonoBehaviour
 		// otherwise pick the text for 1, 2 or 3.
 		if (value % 100 >= 11 && value % 100 <= 13)
 		{
-			return Singleton<GameRoot>.Instance.TXT.getTextFor(58);
+			return Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_RANK_OTHER);
 		}
 
-		string result = Singleton<GameRoot>.Instance.TXT.getTextFor(58);
+		string result = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_RANK_OTHER);
 		// This takes the last digit of the rank: 23 / 10 = 2.3, the fraction is 0.3, times 10
 		// gives 3 after rounding. The Round call absorbs float error such as 2.9999.
 		float snb = value;
@@ -354,15 +354,15 @@ public class GUIScript : MonoBehaviour
 		// including 0, keeps the text set from 58.
 		if (snb == 1)
 		{
-			result = Singleton<GameRoot>.Instance.TXT.getTextFor(55);
+			result = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_RANK_FIRST);
 		}
 		else if (snb == 2)
 		{
-			result = Singleton<GameRoot>.Instance.TXT.getTextFor(56);
+			result = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_RANK_SECOND);
 		}
 		else if (snb == 3)
 		{
-			result = Singleton<GameRoot>.Instance.TXT.getTextFor(57);
+			result = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_RANK_THIRD);
 		}
 		return result;
 	}
@@ -372,7 +372,7 @@ public class GUIScript : MonoBehaviour
 	 */
 	public void UpdateLatestResults(int Rnk, int nbP)
 	{
-		LatestResultRes.text = "" + Rnk + " " + GetRankPart(Rnk) + " / " + nbP + " " + Singleton<GameRoot>.Instance.TXT.getTextFor(9);
+		LatestResultRes.text = "" + Rnk + " " + GetRankPart(Rnk) + " / " + nbP + " " + Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_PLAYERS);
 	}
 
 	/*
@@ -390,7 +390,7 @@ public class GUIScript : MonoBehaviour
 			IGICPYES.enabled = true;
 			IGICpTT.enabled = false;
 			IGICpFor.enabled = false;
-			IGICPYES.text = Singleton<GameRoot>.Instance.TXT.getTextFor(59) + "!";
+			IGICPYES.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_UNLOCKED) + "!";
 
 		} 
 		else if (Time.time < triedToUnlockButNoCoins + 5.0f)
@@ -398,7 +398,7 @@ public class GUIScript : MonoBehaviour
 			IGICPYES.enabled = true;
 			IGICpTT.enabled = false;
 			IGICpFor.enabled = false;
-			IGICPYES.text = Singleton<GameRoot>.Instance.TXT.getTextFor(38);
+			IGICPYES.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_NOTENOUGHCOINS);
 		}
 		// CANT BUY
 		else if (Singleton<GameRoot>.Instance.Game.GetFloor() > PlayerPrefs.GetInt("dlycttcp"))
@@ -407,7 +407,7 @@ public class GUIScript : MonoBehaviour
 			IGICPYES.enabled = false;
 			IGICpTT.enabled = true;
 			IGICpFor.enabled = true;
-			IGICPYES.text = Singleton<GameRoot>.Instance.TXT.getTextFor(38);
+			IGICPYES.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_NOTENOUGHCOINS);
 		}
 	}
 
@@ -482,19 +482,19 @@ public class GUIScript : MonoBehaviour
 			AVG = (AVG * nbAVG + fps) / (nbAVG + 1.0F);
 			nbAVG++;
 
-			MMEndlessNormalTLEFT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(3) + ": " + time;
-			MENDTLEFT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(3) + ": " + time;
-			IGITime.text = Singleton<GameRoot>.Instance.TXT.getTextFor(41) + ": " + time;
-			IGICoins.text = Singleton<GameRoot>.Instance.TXT.getTextFor(37) + ": " + coins;
+			MMEndlessNormalTLEFT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_TIMELEFT) + ": " + time;
+			MENDTLEFT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_TIMELEFT) + ": " + time;
+			IGITime.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_TIME) + ": " + time;
+			IGICoins.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_COINS) + ": " + coins;
 
 			// IF RANK IS > 0 NORMAL, IF NOT, TRAINING make sure we do not refresh it
 			if (rank > 0 && !MENDURLBLOCK.activeInHierarchy)
 			{
 				PanelRankVisible = true;
-				IGIRank.text = Singleton<GameRoot>.Instance.TXT.getTextFor(42) + ": " + rank + " " + GetRankPart(rank);
+				IGIRank.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_RANK) + ": " + rank + " " + GetRankPart(rank);
 				if (Singleton<GameRoot>.Instance.Game.prevPlayerAtFloor > 0)
 				{
-					IGIPrev.text = Singleton<GameRoot>.Instance.TXT.getTextFor(65) + Singleton<GameRoot>.Instance.Game.prevPlayerAtFloor;
+					IGIPrev.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_PREV) + Singleton<GameRoot>.Instance.Game.prevPlayerAtFloor;
 					PanelPrevVisible = true;
 				}
 				else
@@ -503,7 +503,7 @@ public class GUIScript : MonoBehaviour
 				}
 				if (Singleton<GameRoot>.Instance.Game.nextPlayerAtFloor > 0)
 				{
-					IGINext.text = Singleton<GameRoot>.Instance.TXT.getTextFor(66) + Singleton<GameRoot>.Instance.Game.nextPlayerAtFloor;
+					IGINext.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_NEXT) + Singleton<GameRoot>.Instance.Game.nextPlayerAtFloor;
 					PanelNextVisible = true;
 				}
 				else
@@ -851,20 +851,20 @@ public class GUIScript : MonoBehaviour
 		}
 		if (EndMode == 0)
 		{
-			MENDTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(44) + " !";//"GOOD EFFORT!";
+			MENDTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_GAMEOVER) + " !";//"GOOD EFFORT!";
 		}
 		else if (EndMode == 1)
 		{
-			MENDTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(60) + " !";//"TOO EASY YOU TIME OUT!";
+			MENDTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_TIMESUP) + " !";//"TOO EASY YOU TIME OUT!";
 		}
 		else if (EndMode == 2)
 		{
-			MENDTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(45) + " ?";//"DOES YOUR THUMB HURTS?";
+			MENDTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_QUIT) + " ?";//"DOES YOUR THUMB HURTS?";
 		}
 
-		MENDXP.text = Singleton<GameRoot>.Instance.TXT.getTextFor(1) + ": +" + xp + " !";
-		MENDRESB.text = Singleton<GameRoot>.Instance.TXT.getTextFor(5) + ": " + wr + " " + GetRankPart(wr);
-		MENDRESA.text = Singleton<GameRoot>.Instance.TXT.getTextFor(6) + ": " + flr;
+		MENDXP.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_XP) + ": +" + xp + " !";
+		MENDRESB.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_YOURRANK) + ": " + wr + " " + GetRankPart(wr);
+		MENDRESA.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CURRENTFLOOR) + ": " + flr;
 
 		if (EndMode == 0)
 		{
@@ -895,14 +895,14 @@ public class GUIScript : MonoBehaviour
 			{
 				MENDScreenShotBlock.SetActive(false);
 			}
-			MENDCPTXT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(48) + " " + PlayerPrefs.GetInt("dlycttcp");
+			MENDCPTXT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CONTINUEFROMFLOOR) + " " + PlayerPrefs.GetInt("dlycttcp");
 			MENDCPPANEL.SetActive(true);
 			// The ad offer appears only when the best floor is past the bought checkpoint.
 			if (PlayerPrefs.GetInt("dlycttcp") < PlayerPrefs.GetInt("dlycttfloor"))
 			{
 				// YOU MIGHT HAVE UNLOCKED A CHECKPOINT, FREE CHECKPOINT HIGHEST ?
 				MENDADPANEL.SetActive(true);
-				MENDADFLOOR.text = Singleton<GameRoot>.Instance.TXT.getTextFor(48) + " " + flr;
+				MENDADFLOOR.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CONTINUEFROMFLOOR) + " " + flr;
 			}
 			else
 			{
@@ -932,12 +932,12 @@ public class GUIScript : MonoBehaviour
 		if (!Advertisement.IsReady("rewardedVideo"))
 		{
 			MENDWATCHAD.enabled = false;
-			MENDADBTNTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(64);
+			MENDADBTNTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_NOADSTOSEE);
 		}
 		else
 		{
 			MENDWATCHAD.enabled = true;
-			MENDADBTNTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(63) + " !!!";//"EXTRA CHANCE!";
+			MENDADBTNTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_GOCONTINUE) + " !!!";//"EXTRA CHANCE!";
 		}
 	}
 
@@ -960,12 +960,12 @@ public class GUIScript : MonoBehaviour
 
 	private void UpdateBonusLVL(Text BLVL, int lvl)
 	{
-		BLVL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(0) + " " + lvl + "/10";
+		BLVL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_LVL) + " " + lvl + "/10";
 	}
 
 	private void UpdateBonusDuration(Text Dt, int lvl)
 	{
-		Dt.text = Singleton<GameRoot>.Instance.TXT.getTextFor(23) + ": " + GetBonusDurationForLVL(lvl).ToString("F1") + " " + Singleton<GameRoot>.Instance.TXT.getTextFor(24);
+		Dt.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_DURATION) + ": " + GetBonusDurationForLVL(lvl).ToString("F1") + " " + Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_SEC);
 	}
 
 	private string GetPointsString(int val)
@@ -973,9 +973,9 @@ public class GUIScript : MonoBehaviour
 		// Values above 1 use the plural text, and values of 0 or 1 use the singular.
 		if (val > 1)
 		{
-			return Singleton<GameRoot>.Instance.TXT.getTextFor(27);
+			return Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_POINTS);
 		}
-		return Singleton<GameRoot>.Instance.TXT.getTextFor(26);
+		return Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_POINT);
 	}
 
 	private void UpdateBonusButton(UnityEngine.UI.Button Btn, int lvl, int SkillPoints)
@@ -991,22 +991,22 @@ public class GUIScript : MonoBehaviour
 			Btn.interactable = false;
 		}
 		if (lvl < 10)
-			Btn.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TXT.getTextFor(25) + ": " + GetBonusUpgradeCostForLVL(lvl) + " " + GetPointsString(GetBonusUpgradeCostForLVL(lvl));
+			Btn.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_UPGRADE) + ": " + GetBonusUpgradeCostForLVL(lvl) + " " + GetPointsString(GetBonusUpgradeCostForLVL(lvl));
 		else
-			Btn.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TXT.getTextFor(29);// "MAX LVL";
+			Btn.GetComponentInChildren<Text>().text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_MAXEDOUT);// "MAX LVL";
 	}
 
 	private void RefreshBonusMenuNumbers()
 	{
 		int skillPts = PlayerPrefs.GetInt("BSkillPoints");
-		XPMLVL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(0) + " " + PlayerPrefs.GetInt("PLVL");
-		XPMXP.text = Singleton<GameRoot>.Instance.TXT.getTextFor(1) + ": " + PlayerPrefs.GetInt("PXP") + "/" + PlayerPrefs.GetInt("PXPNLVL");
-		XPMSPTS.text = Singleton<GameRoot>.Instance.TXT.getTextFor(17) + ": +" + skillPts;
+		XPMLVL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_LVL) + " " + PlayerPrefs.GetInt("PLVL");
+		XPMXP.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_XP) + ": " + PlayerPrefs.GetInt("PXP") + "/" + PlayerPrefs.GetInt("PXPNLVL");
+		XPMSPTS.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_SKILLPOINTS) + ": +" + skillPts;
 
-		XPADTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(28);
+		XPADTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_WATCHANAD);
 		// The ad reward is a quarter of the XP needed for the next level, using integer division:
 		// 250 gives 62. AdReward must grant the same amount.
-		XPADVAL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(30) + " " + PlayerPrefs.GetInt("PXPNLVL") / 4 + " " + Singleton<GameRoot>.Instance.TXT.getTextFor(1);
+		XPADVAL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_GET) + " " + PlayerPrefs.GetInt("PXPNLVL") / 4 + " " + Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_XP);
 
 		// INTO A FUNCTION FOR FUN
 
@@ -1047,12 +1047,12 @@ public class GUIScript : MonoBehaviour
 		if (!Advertisement.IsReady("rewardedVideo"))
 		{
 			XPADBTN.enabled = false;
-			XPADWATCH.text = Singleton<GameRoot>.Instance.TXT.getTextFor(64);
+			XPADWATCH.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_NOADSTOSEE);
 		}
 		else
 		{
 			XPADBTN.enabled = true;
-			XPADWATCH.text = Singleton<GameRoot>.Instance.TXT.getTextFor(31);
+			XPADWATCH.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_WATCH);
 		}
 	}
 
@@ -1081,17 +1081,17 @@ public class GUIScript : MonoBehaviour
 			MMGraphBlock.SetActive(false);
 		}
 
-		MMLVL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(0) + " " + PlayerPrefs.GetInt("PLVL");
-		MMXP.text = Singleton<GameRoot>.Instance.TXT.getTextFor(1) + ": " + PlayerPrefs.GetInt("PXP") + "/" + PlayerPrefs.GetInt("PXPNLVL");
+		MMLVL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_LVL) + " " + PlayerPrefs.GetInt("PLVL");
+		MMXP.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_XP) + ": " + PlayerPrefs.GetInt("PXP") + "/" + PlayerPrefs.GetInt("PXPNLVL");
 		if (PlayerPrefs.GetInt("dlycttfloor") > 0)
 		{
-			MMEndlessNormalHST.text = Singleton<GameRoot>.Instance.TXT.getTextFor(6) + ": " + PlayerPrefs.GetInt("dlycttfloor");
-			MMEndlessNormalWR.text = Singleton<GameRoot>.Instance.TXT.getTextFor(5) + ": " + PlayerPrefs.GetInt("dlycttrank") + GetRankPart(PlayerPrefs.GetInt("dlycttrank"));
+			MMEndlessNormalHST.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CURRENTFLOOR) + ": " + PlayerPrefs.GetInt("dlycttfloor");
+			MMEndlessNormalWR.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_YOURRANK) + ": " + PlayerPrefs.GetInt("dlycttrank") + GetRankPart(PlayerPrefs.GetInt("dlycttrank"));
 		}
 		else
 		{
-			MMEndlessNormalHST.text = Singleton<GameRoot>.Instance.TXT.getTextFor(6) + ": 0";
-			MMEndlessNormalWR.text = Singleton<GameRoot>.Instance.TXT.getTextFor(4);
+			MMEndlessNormalHST.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CURRENTFLOOR) + ": 0";
+			MMEndlessNormalWR.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_NOTRANKED);
 		}
 
 		if (PlayerPrefs.GetInt("nfolvlup") > 0)

@@ -86,7 +86,7 @@ public class FloorZ : MonoBehaviour
 
 		// Each saved unit lowers the starting difficulty by 0.5. Example: 20 gives 100 - 10 = 90.
 		// addFloorAtLvl resets the value to 100 again at level 0.
-		difficultyValue = 100f - (PlayerPrefs.GetInt("dlyctnsff") * 5f * 0.1f);
+		difficultyValue = 100f - (PlayerPrefs.GetInt(GC.DAILYCONTESTS_NEXTSTARTFROMFLOOR) * 5f * 0.1f);
 
 		HighestLvl = 0;
 
@@ -99,9 +99,9 @@ public class FloorZ : MonoBehaviour
 			// Starts from the higher of the two saved values, never below 0, and then converts
 			// block count to floor level (times 5). The avatar is lifted by the same lvl * 0.6
 			// used for floor height.
-			float lvl = PlayerPrefs.GetInt("dlyctnsff");
-			if (lvl < PlayerPrefs.GetInt("dlycttcp"))
-				lvl = PlayerPrefs.GetInt("dlycttcp");
+			float lvl = PlayerPrefs.GetInt(GC.DAILYCONTESTS_NEXTSTARTFROMFLOOR);
+			if (lvl < PlayerPrefs.GetInt(GC.DAILYCONTESTS_CHECKPOINT))
+				lvl = PlayerPrefs.GetInt(GC.DAILYCONTESTS_CHECKPOINT);
 
 			if (lvl < 0)
 				lvl = 0;

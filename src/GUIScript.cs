@@ -384,7 +384,7 @@ public class GUIScript : MonoBehaviour
 	public void UpdateCheckPointPanel()
 	{
 		// YOUVE UNLOCKED NEW CP
-		if (Singleton<GameRoot>.Instance.Game.GetFloor() <= PlayerPrefs.GetInt("dlycttcp"))
+		if (Singleton<GameRoot>.Instance.Game.GetFloor() <= PlayerPrefs.GetInt(GC.DAILYCONTESTS_CHECKPOINT))
 		{
 			// NEED BUY
 			IGICPYES.enabled = true;
@@ -401,7 +401,7 @@ public class GUIScript : MonoBehaviour
 			IGICPYES.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_NOTENOUGHCOINS);
 		}
 		// CANT BUY
-		else if (Singleton<GameRoot>.Instance.Game.GetFloor() > PlayerPrefs.GetInt("dlycttcp"))
+		else if (Singleton<GameRoot>.Instance.Game.GetFloor() > PlayerPrefs.GetInt(GC.DAILYCONTESTS_CHECKPOINT))
 		{
 			// NEED BUY
 			IGICPYES.enabled = false;
@@ -578,9 +578,9 @@ public class GUIScript : MonoBehaviour
 		// THERE ARE ENOUGH COINS
 		if (Singleton<GameRoot>.Instance.Game.CoinsAmount() >= 200)
 		{
-			Debug.Log("This Floor:" + Singleton<GameRoot>.Instance.Game.GetFloor() + " This CP:" + PlayerPrefs.GetInt("dlycttcp"));
+			Debug.Log("This Floor:" + Singleton<GameRoot>.Instance.Game.GetFloor() + " This CP:" + PlayerPrefs.GetInt(GC.DAILYCONTESTS_CHECKPOINT));
 			// THIS FLOOR IS NEW ONE
-			if (Singleton<GameRoot>.Instance.Game.GetFloor() > PlayerPrefs.GetInt("dlycttcp"))
+			if (Singleton<GameRoot>.Instance.Game.GetFloor() > PlayerPrefs.GetInt(GC.DAILYCONTESTS_CHECKPOINT))
 			{
 				GameAnalytics.NewDesignEvent("Unlock Checkpoint");
 				Singleton<GameRoot>.Instance.Game.BuyCheckPoint();
@@ -869,17 +869,17 @@ public class GUIScript : MonoBehaviour
 		if (EndMode == 0)
 		{
 			// SAVE THE LAST CP WE SAW IF IT IS DEATH BY NORMAL CAUSES
-			PlayerPrefs.SetInt("dlyctnsff", PlayerPrefs.GetInt("dlycttcp"));
+			PlayerPrefs.SetInt(GC.DAILYCONTESTS_NEXTSTARTFROMFLOOR, PlayerPrefs.GetInt(GC.DAILYCONTESTS_CHECKPOINT));
 		}
 		else if (EndMode == 1)
 		{
 			// SAVE FLOOR 0 CP
-			PlayerPrefs.SetInt("dlyctnsff", 0);
+			PlayerPrefs.SetInt(GC.DAILYCONTESTS_NEXTSTARTFROMFLOOR, 0);
 		}
 		else if (EndMode == 2)
 		{
 			// SAVE THIS FLOOR AS CP
-			PlayerPrefs.SetInt("dlyctnsff", PlayerPrefs.GetInt("dlycttfloor"));
+			PlayerPrefs.SetInt(GC.DAILYCONTESTS_NEXTSTARTFROMFLOOR, PlayerPrefs.GetInt(GC.DAILYCONTESTS_FLOOR));
 		}
 		
 		
@@ -895,10 +895,10 @@ public class GUIScript : MonoBehaviour
 			{
 				MENDScreenShotBlock.SetActive(false);
 			}
-			MENDCPTXT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CONTINUEFROMFLOOR) + " " + PlayerPrefs.GetInt("dlycttcp");
+			MENDCPTXT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CONTINUEFROMFLOOR) + " " + PlayerPrefs.GetInt(GC.DAILYCONTESTS_CHECKPOINT);
 			MENDCPPANEL.SetActive(true);
 			// The ad offer appears only when the best floor is past the bought checkpoint.
-			if (PlayerPrefs.GetInt("dlycttcp") < PlayerPrefs.GetInt("dlycttfloor"))
+			if (PlayerPrefs.GetInt(GC.DAILYCONTESTS_CHECKPOINT) < PlayerPrefs.GetInt(GC.DAILYCONTESTS_FLOOR))
 			{
 				// YOU MIGHT HAVE UNLOCKED A CHECKPOINT, FREE CHECKPOINT HIGHEST ?
 				MENDADPANEL.SetActive(true);
@@ -998,50 +998,50 @@ public class GUIScript : MonoBehaviour
 
 	private void RefreshBonusMenuNumbers()
 	{
-		int skillPts = PlayerPrefs.GetInt("BSkillPoints");
-		XPMLVL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_LVL) + " " + PlayerPrefs.GetInt("PLVL");
-		XPMXP.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_XP) + ": " + PlayerPrefs.GetInt("PXP") + "/" + PlayerPrefs.GetInt("PXPNLVL");
+		int skillPts = PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS);
+		XPMLVL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_LVL) + " " + PlayerPrefs.GetInt(GC.PLAYER_LVL);
+		XPMXP.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_XP) + ": " + PlayerPrefs.GetInt(GC.PLAYER_XP) + "/" + PlayerPrefs.GetInt(GC.PLAYER_XP_NEXTLVL);
 		XPMSPTS.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_SKILLPOINTS) + ": +" + skillPts;
 
 		XPADTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_WATCHANAD);
 		// The ad reward is a quarter of the XP needed for the next level, using integer division:
 		// 250 gives 62. AdReward must grant the same amount.
-		XPADVAL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_GET) + " " + PlayerPrefs.GetInt("PXPNLVL") / 4 + " " + Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_XP);
+		XPADVAL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_GET) + " " + PlayerPrefs.GetInt(GC.PLAYER_XP_NEXTLVL) / 4 + " " + Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_XP);
 
 		// INTO A FUNCTION FOR FUN
 
-		int val = PlayerPrefs.GetInt("BGiantLVL");
+		int val = PlayerPrefs.GetInt(GC.BONUS_GIANT_LVL);
 		UpdateBonusLVL(XPGIANTLVL, val);
 		UpdateBonusDuration(XPGIANTD, val);
 		UpdateBonusButton(XPGIANTBTN, val, skillPts);
 
-		val = PlayerPrefs.GetInt("BSmanLVL");
+		val = PlayerPrefs.GetInt(GC.BONUS_SUPERMAN_LVL);
 		UpdateBonusLVL(XPSMANLVL, val);
 		UpdateBonusDuration(XPSMANTD, val);
 		UpdateBonusButton(XPSMANBTN, val, skillPts);
 
-		val = PlayerPrefs.GetInt("BMoneyLVL");
+		val = PlayerPrefs.GetInt(GC.BONUS_MONEY_LVL);
 		UpdateBonusLVL(XPMONEYLVL, val);
 		UpdateBonusDuration(XPMONEYTD, val);
 		UpdateBonusButton(XPMONEYBTN, val, skillPts);
 
-		val = PlayerPrefs.GetInt("BMagnetLVL");
+		val = PlayerPrefs.GetInt(GC.BONUS_MAGNET_LVL);
 		UpdateBonusLVL(XPMAGNETLVL, val);
 		UpdateBonusDuration(XPMAGNETTD, val);
 		UpdateBonusButton(XPMAGNETBTN, val, skillPts);
 
-		val = PlayerPrefs.GetInt("BShieldLVL");
+		val = PlayerPrefs.GetInt(GC.BONUS_SHIELD_LVL);
 		UpdateBonusLVL(XPSHIELDLVL, val);
 		UpdateBonusDuration(XPSHIELDTD, val);
 		UpdateBonusButton(XPSHIELDBTN, val, skillPts);
 
 		// The nfolvlup flag is cleared here, after the smoke effect plays, so the main menu stops
 		// its level-up effect on its next refresh.
-		if (PlayerPrefs.GetInt("nfolvlup") > 0)
+		if (PlayerPrefs.GetInt(GC.INFO_NEW_LVL_UP) > 0)
 		{
 			XP_SmokePart.transform.position = XPMLVL.transform.parent.transform.position;
 			XP_SmokePart.GetComponent<ParticleSystem2D>().StartGeneration();
-			PlayerPrefs.SetInt("nfolvlup", 0);
+			PlayerPrefs.SetInt(GC.INFO_NEW_LVL_UP, 0);
 		}
 
 		if (!Advertisement.IsReady("rewardedVideo"))
@@ -1059,7 +1059,7 @@ public class GUIScript : MonoBehaviour
 	private void RefreshMainMenuNumbers()
 	{
 		// The XP block stays hidden until at least one game has been played.
-		if (PlayerPrefs.GetInt("nbgames") < 1)
+		if (PlayerPrefs.GetInt(GC.NBGAMES) < 1)
 		{
 			MMXpBlock.SetActive(false);
 		}
@@ -1081,12 +1081,12 @@ public class GUIScript : MonoBehaviour
 			MMGraphBlock.SetActive(false);
 		}
 
-		MMLVL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_LVL) + " " + PlayerPrefs.GetInt("PLVL");
-		MMXP.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_XP) + ": " + PlayerPrefs.GetInt("PXP") + "/" + PlayerPrefs.GetInt("PXPNLVL");
-		if (PlayerPrefs.GetInt("dlycttfloor") > 0)
+		MMLVL.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_LVL) + " " + PlayerPrefs.GetInt(GC.PLAYER_LVL);
+		MMXP.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_XP) + ": " + PlayerPrefs.GetInt(GC.PLAYER_XP) + "/" + PlayerPrefs.GetInt(GC.PLAYER_XP_NEXTLVL);
+		if (PlayerPrefs.GetInt(GC.DAILYCONTESTS_FLOOR) > 0)
 		{
-			MMEndlessNormalHST.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CURRENTFLOOR) + ": " + PlayerPrefs.GetInt("dlycttfloor");
-			MMEndlessNormalWR.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_YOURRANK) + ": " + PlayerPrefs.GetInt("dlycttrank") + GetRankPart(PlayerPrefs.GetInt("dlycttrank"));
+			MMEndlessNormalHST.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_CURRENTFLOOR) + ": " + PlayerPrefs.GetInt(GC.DAILYCONTESTS_FLOOR);
+			MMEndlessNormalWR.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_YOURRANK) + ": " + PlayerPrefs.GetInt(GC.DAILYCONTESTS_RANK) + GetRankPart(PlayerPrefs.GetInt(GC.DAILYCONTESTS_RANK));
 		}
 		else
 		{
@@ -1094,7 +1094,7 @@ public class GUIScript : MonoBehaviour
 			MMEndlessNormalWR.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_NOTRANKED);
 		}
 
-		if (PlayerPrefs.GetInt("nfolvlup") > 0)
+		if (PlayerPrefs.GetInt(GC.INFO_NEW_LVL_UP) > 0)
 		{
 			MM_PanelXP.GetComponent<ParticleSystem2D>().StartGeneration();
 		}
@@ -1171,16 +1171,16 @@ public class GUIScript : MonoBehaviour
 
 	public void UpgradeBonusGiant()
 	{
-		int lvl = PlayerPrefs.GetInt("BGiantLVL");
+		int lvl = PlayerPrefs.GetInt(GC.BONUS_GIANT_LVL);
 		int cost = GetBonusUpgradeCostForLVL(lvl);
-		int pts = PlayerPrefs.GetInt("BSkillPoints");
+		int pts = PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS);
 		// Unlike UpdateBonusButton, there is no check for level 10 here. This method alone lets a
 		// level go past 10 if it is called directly.
 		if (cost <= pts)
 		{
 			Singleton<GameRoot>.Instance.SND.PlayMagicWand();
-			PlayerPrefs.SetInt("BSkillPoints", PlayerPrefs.GetInt("BSkillPoints") - cost);
-			PlayerPrefs.SetInt("BGiantLVL", lvl + 1);
+			PlayerPrefs.SetInt(GC.BONUS_SKILL_POINTS, PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS) - cost);
+			PlayerPrefs.SetInt(GC.BONUS_GIANT_LVL, lvl + 1);
 			RefreshBonusMenuNumbers();
 			XP_SmokePart.transform.position = XPGIANTD.transform.parent.transform.position;
 			XP_SmokePart.GetComponent<ParticleSystem2D>().StartGeneration();
@@ -1190,14 +1190,14 @@ public class GUIScript : MonoBehaviour
 
 	public void UpgradeBonusSman()
 	{
-		int lvl = PlayerPrefs.GetInt("BSmanLVL");
+		int lvl = PlayerPrefs.GetInt(GC.BONUS_SUPERMAN_LVL);
 		int cost = GetBonusUpgradeCostForLVL(lvl);
-		int pts = PlayerPrefs.GetInt("BSkillPoints");
+		int pts = PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS);
 		if (cost <= pts)
 		{
 			Singleton<GameRoot>.Instance.SND.PlayMagicWand();
-			PlayerPrefs.SetInt("BSkillPoints", PlayerPrefs.GetInt("BSkillPoints") - cost);
-			PlayerPrefs.SetInt("BSmanLVL", lvl + 1);
+			PlayerPrefs.SetInt(GC.BONUS_SKILL_POINTS, PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS) - cost);
+			PlayerPrefs.SetInt(GC.BONUS_SUPERMAN_LVL, lvl + 1);
 			RefreshBonusMenuNumbers();
 			XP_SmokePart.transform.position = XPSMANTD.transform.parent.transform.position;
 			XP_SmokePart.GetComponent<ParticleSystem2D>().StartGeneration();
@@ -1206,14 +1206,14 @@ public class GUIScript : MonoBehaviour
 
 	public void UpgradeBonusMoney()
 	{
-		int lvl = PlayerPrefs.GetInt("BMoneyLVL");
+		int lvl = PlayerPrefs.GetInt(GC.BONUS_MONEY_LVL);
 		int cost = GetBonusUpgradeCostForLVL(lvl);
-		int pts = PlayerPrefs.GetInt("BSkillPoints");
+		int pts = PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS);
 		if (cost <= pts)
 		{
 			Singleton<GameRoot>.Instance.SND.PlayMagicWand();
-			PlayerPrefs.SetInt("BSkillPoints", PlayerPrefs.GetInt("BSkillPoints") - cost);
-			PlayerPrefs.SetInt("BMoneyLVL", lvl + 1);
+			PlayerPrefs.SetInt(GC.BONUS_SKILL_POINTS, PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS) - cost);
+			PlayerPrefs.SetInt(GC.BONUS_MONEY_LVL, lvl + 1);
 			RefreshBonusMenuNumbers();
 			XP_SmokePart.transform.position = XPMONEYTD.transform.parent.transform.position;
 			XP_SmokePart.GetComponent<ParticleSystem2D>().StartGeneration();
@@ -1222,14 +1222,14 @@ public class GUIScript : MonoBehaviour
 
 	public void UpgradeBonusShield()
 	{
-		int lvl = PlayerPrefs.GetInt("BShieldLVL");
+		int lvl = PlayerPrefs.GetInt(GC.BONUS_SHIELD_LVL);
 		int cost = GetBonusUpgradeCostForLVL(lvl);
-		int pts = PlayerPrefs.GetInt("BSkillPoints");
+		int pts = PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS);
 		if (cost <= pts)
 		{
 			Singleton<GameRoot>.Instance.SND.PlayMagicWand();
-			PlayerPrefs.SetInt("BSkillPoints", PlayerPrefs.GetInt("BSkillPoints") - cost);
-			PlayerPrefs.SetInt("BShieldLVL", lvl + 1);
+			PlayerPrefs.SetInt(GC.BONUS_SKILL_POINTS, PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS) - cost);
+			PlayerPrefs.SetInt(GC.BONUS_SHIELD_LVL, lvl + 1);
 			RefreshBonusMenuNumbers();
 			XP_SmokePart.transform.position = XPSHIELDTD.transform.parent.transform.position;
 			XP_SmokePart.GetComponent<ParticleSystem2D>().StartGeneration();
@@ -1238,14 +1238,14 @@ public class GUIScript : MonoBehaviour
 
 	public void UpgradeBonusMagnet()
 	{
-		int lvl = PlayerPrefs.GetInt("BMagnetLVL");
+		int lvl = PlayerPrefs.GetInt(GC.BONUS_MAGNET_LVL);
 		int cost = GetBonusUpgradeCostForLVL(lvl);
-		int pts = PlayerPrefs.GetInt("BSkillPoints");
+		int pts = PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS);
 		if (cost <= pts)
 		{
 			Singleton<GameRoot>.Instance.SND.PlayMagicWand();
-			PlayerPrefs.SetInt("BSkillPoints", PlayerPrefs.GetInt("BSkillPoints") - cost);
-			PlayerPrefs.SetInt("BMagnetLVL", lvl + 1);
+			PlayerPrefs.SetInt(GC.BONUS_SKILL_POINTS, PlayerPrefs.GetInt(GC.BONUS_SKILL_POINTS) - cost);
+			PlayerPrefs.SetInt(GC.BONUS_MAGNET_LVL, lvl + 1);
 			RefreshBonusMenuNumbers();
 			XP_SmokePart.transform.position = XPMAGNETTD.transform.parent.transform.position;
 			XP_SmokePart.GetComponent<ParticleSystem2D>().StartGeneration();
@@ -1441,17 +1441,17 @@ public class GUIScript : MonoBehaviour
 		// the continue reward, never both.
 		if (WatchedAdForXp)
 		{
-			PlayerPrefs.SetInt("GameLeftforAd", 2);
+			PlayerPrefs.SetInt(GC.GAME_LEFTFORAD, 2);
 			GameAnalytics.NewDesignEvent("RewardForXp");
-			Singleton<GameRoot>.Instance.Game.giveXPRewardForAd(PlayerPrefs.GetInt("PXPNLVL") / 4);
+			Singleton<GameRoot>.Instance.Game.giveXPRewardForAd(PlayerPrefs.GetInt(GC.PLAYER_XP_NEXTLVL) / 4);
 		}
 		else if (WatchedAdForContinue)
 		{
-			PlayerPrefs.SetInt("GameLeftforAd", 1);
+			PlayerPrefs.SetInt(GC.GAME_LEFTFORAD, 1);
 			GameAnalytics.NewDesignEvent("RewardForContinue");
 			// Continuing from an ad sets the restart floor to where the player died, which
 			// replaces what RefreshEndMenu saved.
-			PlayerPrefs.SetInt("dlyctnsff", Singleton<GameRoot>.Instance.Game.GetDieAt());
+			PlayerPrefs.SetInt(GC.DAILYCONTESTS_NEXTSTARTFROMFLOOR, Singleton<GameRoot>.Instance.Game.GetDieAt());
 			Singleton<GameRoot>.Instance.Avatar.GetComponent<ThirdPersonController>().Resurect();
 			Singleton<GameRoot>.Instance.Flz.ResetLevel(Singleton<GameRoot>.Instance.Game.LevelSeed);
 		}

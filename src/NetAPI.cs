@@ -54,11 +54,11 @@ public class NetAPI : MonoBehaviour
 		// each reference.
 		SrvCheck = null;checkUid = null;RedisData = null;
 		
-		print ("UID:"+ PlayerPrefs.GetString ("User_UID"));
+		print ("UID:"+ PlayerPrefs.GetString (GC.PLAYER_UID));
 		
 		// A stored registration flag skips registration on later launches, and the UID saved under
 		// User_UID is reused.
-		if (PlayerPrefs.GetInt ("plr_rgtrd") == 1) 
+		if (PlayerPrefs.GetInt (GC.PLAYER_REGISTERED) == 1) 
 		{				
 			UIDReady = true;
 		}
@@ -167,7 +167,7 @@ public class NetAPI : MonoBehaviour
 			int total 		= ScoreU10000+ScoreU1000+ScoreU100+ScoreU10+ScoreU1;
 
 
-			latestScoreUrl = string.Empty+PlayerPrefs.GetString ("User_UID");
+			latestScoreUrl = string.Empty+PlayerPrefs.GetString (GC.PLAYER_UID);
 			// Each digit sits at a fixed offset among random characters: after 6 characters in
 			// every segment, with the first two also holding a two-digit sum.
 			latestScoreUrl += "/"+getRandChar (1)+total.ToString ("00")+getRandChar (3)+ScoreU10000+getRandChar (1);
@@ -230,11 +230,11 @@ public class NetAPI : MonoBehaviour
 	{
 		WWWForm regUidForm = new WWWForm();
 		// A fresh ID is made on every call, so each retry sends a new value.
-		PlayerPrefs.SetString ("User_UID", getDeviceIdWithDateForLastDigits () );
+		PlayerPrefs.SetString (GC.PLAYER_UID, getDeviceIdWithDateForLastDigits () );
 		
-		print("Registering UID:" +PlayerPrefs.GetString ("User_UID"));
+		print("Registering UID:" +PlayerPrefs.GetString (GC.PLAYER_UID));
 					
-		regUidForm.AddField ("puid", PlayerPrefs.GetString ("User_UID") );	
+		regUidForm.AddField ("puid", PlayerPrefs.GetString (GC.PLAYER_UID) );	
 		checkUid = new WWW ("http://game.example/UFZ/Register.php", regUidForm);	
 	}
 	private void GetUidAnswer()
@@ -247,7 +247,7 @@ public class NetAPI : MonoBehaviour
 				UIDReady = true;
 				checkUid = null;
 				// Persisted so the next launch skips registration.
-				PlayerPrefs.SetInt ("plr_rgtrd", 1);
+				PlayerPrefs.SetInt (GC.PLAYER_REGISTERED, 1);
 			}
 			// A failed request has no answer and is retried as an error is.
 			else if(answer == null || answer["error"] != null)
@@ -286,7 +286,7 @@ public class NetAPI : MonoBehaviour
 		print("Checking Srv");
 			
 		WWWForm checkForm = new WWWForm();
-		checkForm.AddField ("puid", PlayerPrefs.GetString ("User_UID") );
+		checkForm.AddField ("puid", PlayerPrefs.GetString (GC.PLAYER_UID) );
 		SrvCheck = new WWW ("http://game.example/UFZ/Check.php",checkForm);
 		
 	}
@@ -334,15 +334,15 @@ public class NetAPI : MonoBehaviour
 				
 				// 1 returns to the in-game interface and 2 to the XP menu, otherwise the main menu
 				// shows. The value is reset to 0 so it applies only once.
-				if(PlayerPrefs.GetInt ("GameLeftforAd") == 1)
+				if(PlayerPrefs.GetInt (GC.GAME_LEFTFORAD) == 1)
 				{
 					Singleton<GameRoot>.Instance.GUI.ShowInGameInterface();
-					PlayerPrefs.SetInt("GameLeftforAd", 0);
+					PlayerPrefs.SetInt(GC.GAME_LEFTFORAD, 0);
 				}
-				else if(PlayerPrefs.GetInt ("GameLeftforAd") == 2)
+				else if(PlayerPrefs.GetInt (GC.GAME_LEFTFORAD) == 2)
 				{
 					Singleton<GameRoot>.Instance.GUI.ShowXPMEnu();				
-					PlayerPrefs.SetInt("GameLeftforAd", 0);
+					PlayerPrefs.SetInt(GC.GAME_LEFTFORAD, 0);
 				}
 				else{
 				

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The daily contest with the game server stand-in: registration, server check, score sync, the
-/// contest ending, XP and the checkpoint (jobs 1, 2, 3, 12, 15, 16, 19).
+/// contest ending, XP and the checkpoint.
 /// </summary>
 public class ContestTests : GameTest
 {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 1 (launch) and job 25 (language switch).
+/// The launch and the language switch.
 /// </summary>
 public class LaunchTests : GameTest
 {

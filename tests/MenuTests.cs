@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>
 /// Contest and relax starts, death, reliving, pause, the XP and credits menus, going to the
-/// background, sound, and the scene components (jobs 3, 4, 11, 13, 14, 17, 18, 20, 21, 24).
+/// background, sound, and the scene components.
 /// </summary>
 public class MenuTests : GameTest
 {

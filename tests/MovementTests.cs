@@ -5,8 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Running and jumping, the camera, tower streaming, the frame-rate shadow switch and the effects
-/// (jobs 5, 6, 22, 23).
+/// Running and jumping, the camera, tower streaming, the frame-rate shadow switch and the effects.
 /// </summary>
 public class MovementTests : GameTest
 {

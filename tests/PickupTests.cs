@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Coins, bonus bricks, power-ups and cannons (jobs 7, 8, 9, 10).
+/// Coins, bonus bricks, power-ups and cannons.
 /// </summary>
 public class PickupTests : GameTest
 {

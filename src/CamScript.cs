@@ -76,8 +76,8 @@ public class CamScript : MonoBehaviour {
         // Snap to the avatar's 0.6 row: y 1.9 gives row 3, so 1.8. The target is then 1 above,
         // plus up to ±1.5 from tilt.
         float ok = (GameRoot.Instance.Avatar.transform.position.y )/ 0.6f;
-        int dfsffd = (int)ok;
-        ok = dfsffd * 0.6f;
+        int row = (int)ok;
+        ok = row * 0.6f;
         newPos.y = Mathf.Lerp(cam.transform.position.y, ok + 1.0f + CamRotX / 10, 5 * Time.deltaTime);
 
 

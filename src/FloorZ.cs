@@ -913,7 +913,7 @@ public class FloorZ : MonoBehaviour
 			// minus 1 = 0.3, times 10 = about 3, so cannons are allowed. Blocks ending in 0, 5 or
 			// 9 get no cannons, because the float result only approximates the integer remainder.
 			int dlyct = ((int)lvl / 5);
-			float fdist = (float)dlyct / 10f;
+			float fdist = dlyct / 10f;
 			fdist = fdist - (dlyct / 10);
 			fdist = fdist * 10;
 

@@ -157,11 +157,11 @@ public class NetAPI : MonoBehaviour
 		
 			latestScoreSent = (int)(Singleton<GameRoot>.Instance.Avatar.transform.position.y / 0.6f);
 			int score 		= latestScoreSent;
-			int ScoreU10000 = (int)score/10000;
-			int ScoreU1000 	= (int)(score-(ScoreU10000*10000))/1000;
-			int ScoreU100 	= (int)(score-(ScoreU10000*10000+ScoreU1000*1000))/100;
-			int ScoreU10 	= (int)(score-(ScoreU10000*10000+ScoreU1000*1000+ScoreU100*100))/10;
-			int ScoreU1 		= (int)(score-(ScoreU10000*10000+ScoreU1000*1000+ScoreU100*100+ScoreU10*10));
+			int ScoreU10000 = score/10000;
+			int ScoreU1000 	= (score-(ScoreU10000*10000))/1000;
+			int ScoreU100 	= (score-(ScoreU10000*10000+ScoreU1000*1000))/100;
+			int ScoreU10 	= (score-(ScoreU10000*10000+ScoreU1000*1000+ScoreU100*100))/10;
+			int ScoreU1 		= (score-(ScoreU10000*10000+ScoreU1000*1000+ScoreU100*100+ScoreU10*10));
 			// Digit sum. Example: 1234 gives digits 0,1,2,3,4 and a total of 10, so the second
 			// segment carries 45-10=35. Five digits sum to at most 45.
 			int total 		= ScoreU10000+ScoreU1000+ScoreU100+ScoreU10+ScoreU1;

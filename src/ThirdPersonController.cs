@@ -288,7 +288,7 @@ public class ThirdPersonController : MonoBehaviour {
 	void UpdateAnimator() {
 
 		// Floor index times 3 is used as a height floor for the stuck and fall recovery below.
-		float uf = (float)3f * (float)Singleton<GameRoot>.Instance.Game.GetFloor();
+		float uf = 3f * Singleton<GameRoot>.Instance.Game.GetFloor();
 		if (uf > maxFloor) {
 			maxFloor = uf;
 		}
@@ -668,7 +668,7 @@ public class ThirdPersonController : MonoBehaviour {
 
 		// Floor bands are 0.6 high; the 0.1 offset delays the switch, e.g. y 0.65 is still band 0.
 		currentFloor = (int)(((transform.position.y - 0.1f) / 0.6f));
-		cf = (float)currentFloor;
+		cf = currentFloor;
 		cf *= 0.6f;
 		if (cf > HighestFloorActivated) {
 			Singleton<GameRoot>.Instance.Flz.ReactivateUpPassForLvl(transform.position.y);
@@ -679,9 +679,7 @@ public class ThirdPersonController : MonoBehaviour {
 		}
 		
 		currentFloor = (int)((transform.position.y) / 0.6f);
-		cf = (float)currentFloor;
-
-		cf = (float)(currentFloor + 1);
+		cf = currentFloor + 1;
 		cf *= 0.6f;
 		// Up passes are deactivated only after dropping more than one band below the last recorded
 		// one.
@@ -694,7 +692,7 @@ public class ThirdPersonController : MonoBehaviour {
 		}
 		
 		// The reported floor counts five 0.6 bands per floor.
-		Singleton<GameRoot>.Instance.Game.UpdateFloor((int)(currentFloor / 5));
+		Singleton<GameRoot>.Instance.Game.UpdateFloor(currentFloor / 5);
 
 	}
 	

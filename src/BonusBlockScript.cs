@@ -44,24 +44,24 @@ public class BonusBlockScript : MonoBehaviour {
 
         // 50% coins. The other half splits into five bands of 20, so each power-up is about 10%
         // overall. The roll tops out at 99.9, so the shield band is slightly short.
-        float jason = Random.Range(0.0f, 99.9f);
-        if (jason < 50.0f)
+        float roll = Random.Range(0.0f, 99.9f);
+        if (roll < 50.0f)
             isCoins = true;
         else
         {
-            jason = Random.Range(0.0f, 99.9f);
+            roll = Random.Range(0.0f, 99.9f);
             {
-                float newJ = 100.0f;
-                newJ /= 5;
-                if (jason < 1 * newJ)
+                float share = 100.0f;
+                share /= 5;
+                if (roll < 1 * share)
                     isGiant = true;
-                else if (jason < 2 * newJ)
+                else if (roll < 2 * share)
                     isSuperMan = true;
-                else if (jason < 3 * newJ)
+                else if (roll < 3 * share)
                     isMagnet = true;
-                else if (jason < 4 * newJ)
+                else if (roll < 4 * share)
                     isTopHat = true;
-                else if (jason < 5 * newJ)
+                else if (roll < 5 * share)
                     isShield = true;
             }
             // Endless relax never drops a shield; it gets a magnet instead.

@@ -316,15 +316,15 @@ public class FloorZ : MonoBehaviour
 			coin.transform.rotation = Quaternion.Euler(new Vector3(90, 90, 0));
 
 			int coinPos = -1;
-			bool cancon = true;
-			while (cancon)
+			bool taken = true;
+			while (taken)
 			{
-				cancon = false;
+				taken = false;
 				coinPos = (int)Random.Range(0, 11.9f);
 				for (int ii = 0; ii < i; ii++)
 					if (oldPos[ii] == coinPos)
 					{
-						cancon = true;
+						taken = true;
 						break;
 					}
 			}
@@ -909,12 +909,12 @@ public class FloorZ : MonoBehaviour
 				if (Random.Range(0f, 100f) > 33f)
 					AddBonusBrickInFloor(floor);
 
-			// fdist is the block number modulo 10. Example: lvl 65 gives dlyct 13, 13 / 10f = 1.3,
+			// fdist is the block number modulo 10. Example: lvl 65 gives block 13, 13 / 10f = 1.3,
 			// minus 1 = 0.3, times 10 = about 3, so cannons are allowed. Blocks ending in 0, 5 or
 			// 9 get no cannons, because the float result only approximates the integer remainder.
-			int dlyct = ((int)lvl / 5);
-			float fdist = dlyct / 10f;
-			fdist = fdist - (dlyct / 10);
+			int block = ((int)lvl / 5);
+			float fdist = block / 10f;
+			fdist = fdist - (block / 10);
 			fdist = fdist * 10;
 
 			if ((fdist >= 0.8 && fdist <= 4.2) || (fdist >= 6.8 && fdist <= 9.2))
@@ -1085,12 +1085,12 @@ public class FloorZ : MonoBehaviour
 
 		// Rounds the player's floor index down to a multiple of five, so new floors are added and
 		// old ones removed at most once per five-floor block. Example: y = 7.5 gives 7.5 / 0.6 =
-		// 12.5, then 12.5 / 5 = 2.5, truncated to 2, so dlyct = 10.
-		int dlyct = 5 * (int)(PlayerPos.y / 0.6f / 5);
-		if (dlyct > lastBlockCheck)
+		// 12.5, then 12.5 / 5 = 2.5, truncated to 2, so blockLvl = 10.
+		int blockLvl = 5 * (int)(PlayerPos.y / 0.6f / 5);
+		if (blockLvl > lastBlockCheck)
 		{
 			// add new levels
-			if (dlyct > HighestLvl - 10)
+			if (blockLvl > HighestLvl - 10)
 			{
 				int bs = HighestLvl + 1;
 
@@ -1102,9 +1102,9 @@ public class FloorZ : MonoBehaviour
 
 
 			// rmv old
-			RemoveLvlUpTo(dlyct - 6);
+			RemoveLvlUpTo(blockLvl - 6);
 
-			lastBlockCheck = dlyct;
+			lastBlockCheck = blockLvl;
 
 		}
 

@@ -260,9 +260,7 @@ public class GUIScript : MonoBehaviour
 		// CHECKPOINT_PART ////////////////////////////////////////////////////
 		IGICpTT.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_UNLOCKCHECKPOINT);
 		
-		// The checkpoint price is written into the text as 200. It must match the cost check in
-		// ClickUnlockCheckPoint.
-		IGICpFor.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_FOR) + " 200 " + Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_COINS);
+		IGICpFor.text = Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_FOR) + " " + GameData.CHECKPOINT_COST + " " + Singleton<GameRoot>.Instance.TXT.getTextFor(TextLN_Index.TX_COINS);
 
 		// -----------------------------------------
 		// END_MENU_PART ////////////////////////////
@@ -576,7 +574,7 @@ public class GUIScript : MonoBehaviour
 	public void ClickUnlockCheckPoint()
 	{
 		// THERE ARE ENOUGH COINS
-		if (Singleton<GameRoot>.Instance.Game.CoinsAmount() >= 200)
+		if (Singleton<GameRoot>.Instance.Game.CoinsAmount() >= GameData.CHECKPOINT_COST)
 		{
 			Debug.Log("This Floor:" + Singleton<GameRoot>.Instance.Game.GetFloor() + " This CP:" + PlayerPrefs.GetInt(GC.DAILYCONTESTS_CHECKPOINT));
 			// THIS FLOOR IS NEW ONE

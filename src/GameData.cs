@@ -13,8 +13,7 @@ public class GameData : MonoBehaviour
 	private const int FIRST_XP_NEED = 100;
 	private const int XP_NEED_STEP = 50;
 	private const int SKILL_POINTS_PER_LVL = 2;
-	// Must match the price GUIScript checks and shows.
-	private const int CHECKPOINT_COST = 200;
+	public const int CHECKPOINT_COST = 200;
 
 	public int LevelSeed;
 
